@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Fades the image out over showTime seconds after Show is called.
+/// </summary>
+public class CDisappear : MonoBehaviour {
+    public Image image;
+    public float showTime = 3;
+    float timeToEnd = -1;
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+    
+    public void Show(Vector2 position)
+    {
+        transform.position = position;
+        timeToEnd = showTime;
+    }
+
+	// Update is called once per frame
+	void Update () {
+        if(timeToEnd>0)
+        {
+            timeToEnd -= Time.deltaTime;
+            // The alpha equals the seconds left, so the image stays fully opaque until the last
+            // second, e.g. with showTime 3 it fades only from t=2 to 3.
+            image.color = new Color(1,1,1,timeToEnd);
+        }
+	}
+}

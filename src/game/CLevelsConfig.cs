@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace game
+{
+		public class CLevelsConfig : MonoBehaviour
+		{
+				public static CLevelsConfig Instance;
+
+				public List<float> LevelsGoldTime;
+				public List<float> ExtraLevelsGoldTime;
+                public List<float> CollectorGoldTime;
+
+				void Awake ()
+				{
+						if (Instance != null && Instance != this) {
+								Destroy (this.gameObject);
+								return;
+						} else {
+								Instance = this;
+						}
+
+						DontDestroyOnLoad (this.gameObject);
+				}
+
+				/// <summary>
+				/// Below 100 is the main list, 100 to 999 the extra list and above that the
+				/// collector list, all indexed by level mod 100; level 1205 reads collector entry
+				/// 5. A missing entry gives 0.
+				/// </summary>
+				public float getGoldTime (int level)
+				{
+						int a = level % 100;
+						if (level < 100) {
+								if (a >= LevelsGoldTime.Count) {
+										return 0;
+								}
+								return LevelsGoldTime [a];
+
+						} else {
+							if (level < 1000) {
+								if (a >= ExtraLevelsGoldTime.Count) {
+									return 0;
+								}
+								return ExtraLevelsGoldTime [a];
+							} else {
+								if (a >= CollectorGoldTime.Count) {
+									return 0;
+								}
+								return CollectorGoldTime [a];
+							}
+						}
+				}
+		}
+}
