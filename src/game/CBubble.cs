@@ -92,7 +92,7 @@ namespace game
                 bubble_offset = _object.config.getCurrentStage().bubble_offset;
             }
 
-            changeBubblePosition(_object.transform.position);
+            changeBubblePosition(_object.transform.position + bubble_offset);
         }
 
         public void showSimpleBubble(string _title, Vector3 _position)

@@ -358,7 +358,7 @@ namespace game
                 current_button = null;
             }
 
-            if (_type == BUILD_PANEL_TYPE.E_GROUND)
+            if (_type == BUILD_PANEL_TYPE.BUILD_PANEL_GROUND)
             {
                 mill_button.gameObject.SetActive(true);
                 lumbercamp_button.gameObject.SetActive(true);

@@ -91,7 +91,7 @@ namespace game {
 					if (enemy_type == E_ENEMY_TYPES.ENEMY_MOUSE_RUN) {
 						CEnemyController.Instance.destroyEnemy (this);
 						Destroy (gameObject);
-					} else if (enemy_type == E_ENEMY_TYPES.NEUTRAL_SPIRIT || enemy_type == E_ENEMY_TYPES.ENEMY_MOUSE_RUN || isNotConfigure ()) {
+					} else if (enemy_type == E_ENEMY_TYPES.ENEMY_SPIRIT || enemy_type == E_ENEMY_TYPES.ENEMY_MOUSE_RUN || isNotConfigure ()) {
 						startIdle ();
 					} else {
 						if (road_to) {

@@ -7,6 +7,7 @@ namespace game
 				public static CGameController Instance;
 
 				public bool BIG_FISH_MODE = true;
+				public bool PELLARA_MODE = false;
 				public int current_level = 0;
 
 				public bool GAME_PLAY_CHEATS;

@@ -423,7 +423,7 @@ namespace game{
 		}
 		
 		//добавляем волшебный объект, если нужно с вылетающей надписью
-		public void addInventoryObject (string _name, int _count, bool _need_show)
+		public void addInventoryObject (string _name, int _count, bool _need_show = false)
 		{	
 			if (_need_show)
 			{

@@ -79,8 +79,7 @@ public class CReducingTower : CCannon
         }
         yield return parametrsRange(0, 100, timePart, (t) =>
         {
-            // These loops change only entries 1 and 2; entry 3 is only switched on and off.
-            for (var i = 1; i < 3; i++)
+            for (var i = 1; i <= 3; i++)
             {
                 startLaserPoints[i].sizeDelta = new Vector2(t, 15);
             }
@@ -108,7 +107,7 @@ public class CReducingTower : CCannon
         // Turn off the sources
         yield return parametrsRange(15, 0, timePart, (t) =>
         {
-            for (var i = 1; i < 3; i++)
+            for (var i = 1; i <= 3; i++)
             {
                 startLaserPoints[i].sizeDelta = new Vector2(100, t);
             }

@@ -404,7 +404,7 @@ namespace game
                 for (int i = 0; i < workersCount; ++i)
                 {
                     CWorker worker = workers[i];
-                    if (worker.getCurrentState() == E_WORKER_STATE.E_DEFAULT)
+                    if (worker.getCurrentState() == E_WORKER_STATE.E_WAIT)
                     {
                         ++workersOnWork;
                     }
@@ -599,7 +599,7 @@ namespace game
         public bool heroExist(E_PEOPLE_TYPE type)
         {
             // The default and empty types need no hero, so they always count as present.
-            if (type == E_PEOPLE_TYPE.E_DEFAULT || type == E_PEOPLE_TYPE.E_EMPTY)
+            if (type == E_PEOPLE_TYPE.E_WORKER || type == E_PEOPLE_TYPE.E_EMPTY)
             {
                 return true;
             }

@@ -67,7 +67,7 @@ namespace game
         {
             base.Update();
 			// E_NONE is idle, so no state logic runs until a target or panic sets a state.
-			if (state != E_WORKER_STATE.E_NONE)
+			if (state != E_WORKER_STATE.E_WAIT)
 				goToNextState ();
         }
 
@@ -130,7 +130,7 @@ namespace game
         {
             // A worker carrying nothing home can be sent to a new target at once, but a loaded one
             // must deliver first.
-            return (state == E_WORKER_STATE.E_NONE || state == E_WORKER_STATE.E_WAIT_AFTER || (state == E_WORKER_STATE.E_MOVE_FROM && bag.isEmpty()))? true:false;
+            return (state == E_WORKER_STATE.E_WAIT || state == E_WORKER_STATE.E_WAIT_AFTER || (state == E_WORKER_STATE.E_MOVE_FROM && bag.isEmpty()))? true:false;
         }
 
         private bool goToNextState()
@@ -311,7 +311,7 @@ namespace game
 
         public bool isWorkerInSave()
         {
-            return (state == E_WORKER_STATE.E_NONE && invisible_wait_state == true) ? true : false;
+            return (state == E_WORKER_STATE.E_WAIT && invisible_wait_state == true) ? true : false;
         }
 
         public void moveBackPanic()

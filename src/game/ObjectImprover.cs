@@ -141,14 +141,14 @@ namespace game
 		}
 
 		/// <summary>
-		/// Takes out the income of the entry at the current index, then steps the index back.
+		/// Steps the index back to the last applied step, then takes out that step's income.
 		/// </summary>
 		public void DownGrade()
 		{
+			curentUpgrade--;
 			StateUpdate _state = Upgrads[curentUpgrade];
 			UpgradedImage.PrivSprite();
 			self.config.arr_stage[_state.stateNumber - 1].income.remove(_state.addIncome);
-			curentUpgrade--;
 
 			reSetButton();
 		}

@@ -1,0 +1,8 @@
+namespace game
+{
+	public enum PLAYER_CHECK
+	{
+		PLAYER_OK,
+		PLAYER_NOT_FOUND,
+	};
+}

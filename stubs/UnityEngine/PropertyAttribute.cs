@@ -1,0 +1,10 @@
+// Stand-in for Unity's PropertyAttribute: the base of inspector attributes on fields.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public abstract class PropertyAttribute : Attribute
+	{
+	}
+}
