@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Scenes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -24,6 +25,7 @@ namespace Game.Tests
 			Directory.CreateDirectory(save_dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", save_dir);
 			Engine.Reset();
+			SceneRegistry.register();
 		}
 
 		protected void load(string scene)

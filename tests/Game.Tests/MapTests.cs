@@ -1,0 +1,116 @@
+using game;
+using Scenes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MapTests : GameTest
+	{
+		const string P = "Canvas/map/skill_panel/";
+
+		// A saved player with these profile values, then the map.
+		void mapOf(params (string key, int value)[] values)
+		{
+			Persistent.build();
+			CProfileManager.Instance.createProfile("Ann");
+			foreach (var v in values) {
+				CProfileManager.Instance.current_profile.setProperty(v.key, v.value);
+			}
+			CProfileManager.Instance.saveProfile();
+			load("MapScene");
+		}
+
+		static string text(string path) => find(path).GetComponent<Text>().text;
+		static bool backOpen() => find(P + "back_button").GetComponent<Button>().interactable;
+		static int saved(string key)
+		{
+			Assert.Equal(READ_PROFILE_RESULT.READ_SUCCESS, CProfileManager.Instance.loadProfile("Ann", 0));
+			return CProfileManager.Instance.current_profile.getProperty(key);
+		}
+
+		[Fact]
+		public void passedThresholdOffersTwoSkillsAndTheChoiceIsSavedBeforeBackOpens()
+		{
+			mapOf(("level1_exp", 60), ("level2_exp", 60));
+			Assert.False(backOpen());
+			Engine.Run(2.2f);
+			string left = P + "choice_buttons_panel/left_choice_button/";
+			Assert.Equal("Storm keeper", text(left + "title"));
+			Assert.Equal("Rain and storm last 10% longer.", text(left + "text"));
+			Assert.Equal("skill1_bronze", find(left + "skill_image").GetComponent<Image>().sprite.name);
+			Assert.Equal("Swift feet", text(P + "choice_buttons_panel/right_choice_button/title"));
+
+			Engine.PointerOver(find(P + "skills/skill4"));
+			Assert.Equal("Extra time", text(P + "Tip/Name"));
+			Assert.Equal("10% more bonus time.", text(P + "Tip/Text"));
+			Engine.PointerOver(find(P + "exp_bar"));
+			Assert.Null(GameObject.Find(P + "Tip"));
+
+			Engine.Click(find(left));
+			Assert.Null(GameObject.Find(P + "choice_buttons_panel"));
+			Assert.True(backOpen());
+			Assert.Equal("120 / 300", text(P + "current_exp"));
+			Assert.Equal(1, saved("skill1_level"));
+			Assert.Equal(10, saved("skill1_percent"));
+			Engine.Click(find(P + "back_button"));
+			Assert.Null(GameObject.Find("skill_panel"));
+		}
+
+		[Fact]
+		public void mapHintShowsOnFirstVisitAndOnceMoreAfterTheFirstMedal()
+		{
+			mapOf();
+			find(P + "hint");
+			load("MapScene");
+			Assert.Null(GameObject.Find(P + "hint"));
+			CProfileManager.Instance.current_profile.setProperty("level1_medal", 1);
+			load("MapScene");
+			find(P + "hint");
+			load("MapScene");
+			Assert.Null(GameObject.Find(P + "hint"));
+		}
+
+		[Fact]
+		public void experienceSumsTheThreeLevelRangesAndTheBarRisesFromTheLastShownValue()
+		{
+			mapOf(("level1_exp", 10), ("level42_exp", 20), ("level43_exp", 500), ("level100_exp", 500), ("level118_exp", 30),
+				("level119_exp", 500), ("level1015_exp", 35), ("level1016_exp", 500), ("last_save_exp_count", 50));
+			int shown = int.Parse(text(P + "current_exp").Split(' ')[0]);
+			Assert.InRange(shown, 50, 60);
+			Engine.Run(2.1f);
+			Assert.Equal("95 / 100", text(P + "current_exp"));
+			Assert.Equal(0.95f, find(P + "exp_bar").GetComponent<Image>().fillAmount, 3);
+			Assert.True(backOpen());
+			Assert.Equal(95, saved("last_save_exp_count"));
+		}
+
+		[Fact]
+		public void thresholdsPassedAtOnceOfferOneChoiceEachAndRefillTheChosenSlot()
+		{
+			mapOf(("level1_exp", 350), ("skill1_level", 1), ("skill1_percent", 10));
+			Engine.Run(2.2f);
+			string left = P + "choice_buttons_panel/left_choice_button/";
+			Assert.Equal("Rain and storm last 20% longer.", text(left + "text"));
+			Assert.Equal("skill1_silver", find(left + "skill_image").GetComponent<Image>().sprite.name);
+			Engine.Click(find(left));
+			find(P + "skills/skill1/image_silver");
+			Assert.Null(GameObject.Find(P + "skills/skill1/image_bronze"));
+			Assert.False(backOpen());
+
+			Engine.Run(2.2f);
+			Assert.Equal("Harvest", text(left + "title"));
+			Engine.Click(find(P + "choice_buttons_panel/right_choice_button"));
+			Assert.True(backOpen());
+			Assert.Equal("350 / 600", text(P + "current_exp"));
+			Assert.Equal(2, saved("skill1_level"));
+			Assert.Equal(20, saved("skill1_percent"));
+			Assert.Equal(1, saved("skill2_level"));
+			Assert.Equal(3, saved("left_skill_index"));
+			Assert.Equal(4, saved("right_skill_index"));
+			Assert.Equal(2, saved("last_exp_level_index"));
+			Assert.Equal(350, saved("last_save_exp_count"));
+		}
+	}
+}
