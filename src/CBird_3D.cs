@@ -93,8 +93,8 @@ public class CBird_3D : MonoBehaviour {
         Vector3 pref1 = A + C + rand;
         Vector3 pref2 = A + C - rand;
 
-        // The bend nearer the origin is chosen for pref1, but the path uses pref2.
-        if(pref2.sqrMagnitude<pref1.sqrMagnitude) pref1 = pref2;
+        // The path bends through the one of the two nearer the origin.
+        if(pref1.sqrMagnitude<pref2.sqrMagnitude) pref2 = pref1;
         
             Debug.Log(A);
             Debug.Log(pref2);

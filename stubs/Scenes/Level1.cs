@@ -58,6 +58,7 @@ namespace Scenes
 			restore.need.need_res.stone = 80;
 			restore.income.income_res.repute = 10;
 			LevelWorld.obj("ruins", "ruins", new Vector3(3, 1.6f), restore);
+			Scenery.level();
 		}
 
 		static void tree(string name, Vector3 position)

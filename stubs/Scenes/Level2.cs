@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using game;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Scenes
 {
@@ -56,7 +55,10 @@ namespace Scenes
 			CUniversalObject cave = weatherObj("cave", points[4], E_WEATHER_STATES.E_RAIN_CLOUD, new CResource());
 			cave.config.arr_stage[0].start_danger = true;
 			workerObj("chest", new Vector3(-1, 4.5f), new CResource(0, 0, 10, 0, 0));
-			workerObj("bush", new Vector3(2.5f, -1.6f), new CResource(10, 0, 0, 0, 0));
+			// CUniversalObject plays "hide_leafs" on a bush's image when its worker is called off.
+			CUniversalObject bush = workerObj("bush", new Vector3(2.5f, -1.6f), new CResource(10, 0, 0, 0, 0));
+			CommonIncludes.getChildGameObject(bush.gameObject, "main_image").AddComponent<Animator>();
+			bush.config.arr_stage[0].need.need_res.food = 10;
 			workerObj("berry", new Vector3(-7.3f, 3.3f), new CResource(5, 0, 0, 0, 0));
 			CStage dance = LevelWorld.stage("fairy_ring", E_PEOPLE_TYPE.E_HERO, 1, 3);
 			dance.income.income_res.repute = 5;

@@ -25,7 +25,6 @@ namespace Scenes
 				cfg.start_resorce = new CResource(150, 150, 150, 100, 0);
 				cfg.house_upgrade_count = 2;
 				cfg.atelier_upgrade_count = 2;
-				cfg.max_worker_count = 2;
 				cfg.objectives.Add(LevelUI.itemObjective("obj_lamps", "lamp", 2));
 				cfg.objectives.Add(LevelUI.objective("obj_house", "house", -1, 1));
 				foreach (E_CRAFT_OBJECT_TYPE craft in new E_CRAFT_OBJECT_TYPE[] {

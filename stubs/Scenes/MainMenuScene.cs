@@ -67,6 +67,7 @@ namespace Scenes
 			Build.button("ok_button", menu.collection_close_panel.transform, menu.hideCurrentPanel, "%Ok%");
 
 			menu.new_player_panel = players(canvas, menu, welcome);
+			Scenery.menu(canvas);
 		}
 
 		static GameObject panel(string name, Transform parent, string text, bool active = false)

@@ -238,7 +238,7 @@ namespace UnityEngine
 					Coroutine.stopAll(mb);
 				}
 			}
-			if (single != null) {
+			if (!ReferenceEquals(single, null)) {
 				single.go.components.Remove(single);
 				return;
 			}
