@@ -145,7 +145,7 @@ namespace Scenes
 			cannon("cannon", new Vector3(-0.8f, -0.7f)).gameObject.AddComponent<CCannon>();
 			aim(weatherObj("rock", new Vector3(3, 3), E_WEATHER_STATES.E_CANNON, new CResource(0, 0, 0, 20, 0), 0));
 
-			CUniversalObject reducer = cannon("reducer", new Vector3(5.2f, -0.7f));
+			CUniversalObject reducer = cannon("reducer", new Vector3(4, -0.7f));
 			reducer.gameObject.AddComponent<CReducingTower>();
 			GameObject sphere = Build.ui("sphere", reducer.transform);
 			sphere.transform.position = reducer.transform.position + new Vector3(0, 0.5f);
@@ -240,6 +240,7 @@ namespace Scenes
 			root.AddComponent<BoxCollider>();
 			Build.spriteObj("image", root.transform, Vector3.zero);
 			GameObject zone = Build.obj("zone", root.transform);
+			zone.layer = 2;
 			Build.collider(zone);
 			zone.AddComponent<Animator>();
 			Build.slider("timing", root.transform);

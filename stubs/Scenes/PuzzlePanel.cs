@@ -8,7 +8,7 @@ namespace Scenes
 	public static class PuzzlePanel
 	{
 		// The levels that hide a piece: plain, extra (1xx) and collection (1xxx) ones.
-		static readonly int[] levels = { 2, 8, 15, 104, 110, 1007 };
+		static readonly int[] levels = { 3, 8, 15, 104, 110, 1007 };
 
 		public static GameObject build(Transform parent)
 		{

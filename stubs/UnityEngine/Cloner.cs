@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		static GameObject cloneTree(Transform from, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
 		{
-			GameObject go = new GameObject(from.go.name) { tag = from.go.tag };
+			GameObject go = new GameObject(from.go.name) { tag = from.go.tag, layer = from.go.layer };
 			go.activeSelf_ = from.go.activeSelf_;
 			if (from is RectTransform rt) {
 				((RectTransform)go.AddComponent(typeof(RectTransform))).sizeDelta = rt.sizeDelta;

@@ -21,7 +21,9 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> sceneOperations = new List<AsyncOperation>();
 		// The pointer: the object with a collider under it (mouse messages), the UI object under it (pointer calls),
 		// what they were last frame, and what the buttons went down on.
-		static GameObject mouseTarget, uiTarget, lastMouse, lastUi, mouseDownOn;
+		static GameObject mouseTarget, uiTarget, lastUi, mouseDownOn;
+		static List<GameObject> lastMouse = new List<GameObject>();
+		static bool dragging;
 		static readonly GameObject[] uiDownOn = new GameObject[3];
 
 		// One frame: Start, FixedUpdate (once per 0.02 s of scaled time), pointer and mouse messages, Update, coroutines,
@@ -109,7 +111,9 @@ namespace UnityEngine
 			Screen.reset();
 			Cursor.reset();
 			Random.reset();
-			mouseTarget = uiTarget = lastMouse = lastUi = mouseDownOn = null;
+			mouseTarget = uiTarget = lastUi = mouseDownOn = null;
+			lastMouse.Clear();
+			dragging = false;
 			Array.Clear(uiDownOn);
 			QuitRequested = false;
 			Debug.reset();
@@ -204,12 +208,14 @@ namespace UnityEngine
 			Frame();
 			Input.press(KeyCode.Mouse0);
 			Frame();
+			dragging = true;
 			for (int i = 1; i <= 5; i++) {
 				Input.mousePosition = screenPoint(Vector3.Lerp(start, to, i / 5f));
 				Frame();
 			}
 			Input.release(KeyCode.Mouse0);
 			Frame();
+			dragging = false;
 		}
 
 		// A frame with the key down, then one with it up.
@@ -254,7 +260,7 @@ namespace UnityEngine
 					uiTarget = t.go;
 				}
 			}
-			mouseTarget = hasCollider(target) ? target : uiTarget != null ? null : colliderAt(world);
+			mouseTarget = hasCollider(target) ? target : uiTarget != null ? null : colliderAt(world, true) ?? colliderAt(world, false);
 		}
 
 		static bool hasCollider(GameObject go)
@@ -262,13 +268,17 @@ namespace UnityEngine
 			return go.components.Any(c => (c is Collider || c is Collider2D) && Lifecycle.live(c));
 		}
 
-		static GameObject colliderAt(Vector3 p)
+		// The 2D or the 3D collider nearest the camera at the point; the Ignore Raycast layer (2) is passed over.
+		static GameObject colliderAt(Vector3 p, bool in2D)
 		{
 			GameObject best = null;
 			float z = float.MaxValue;
 			foreach (Component c in Lifecycle.components) {
-				bool hit = c is Collider2D c2 ? Lifecycle.live(c) && c2.OverlapPoint(p)
-					: c is Collider c3 && Lifecycle.live(c) && c3.bounds.min.x <= p.x && p.x <= c3.bounds.max.x && c3.bounds.min.y <= p.y && p.y <= c3.bounds.max.y;
+				if (c.go.layer == 2 || !Lifecycle.live(c)) {
+					continue;
+				}
+				bool hit = in2D ? c is Collider2D c2 && c2.OverlapPoint(p)
+					: c is Collider c3 && c3.bounds.min.x <= p.x && p.x <= c3.bounds.max.x && c3.bounds.min.y <= p.y && p.y <= c3.bounds.max.y;
 				if (hit && c.transform.position.z < z) {
 					best = c.go;
 					z = c.transform.position.z;
@@ -278,21 +288,36 @@ namespace UnityEngine
 		}
 
 		// Mouse messages (OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton, left button) and UI pointer calls for this frame.
+		// While a drag moves the pointer, the 3D and the 2D collider under it are hovered, each on its own.
 		static void pointer()
 		{
 			GameObject hover = mouseTarget != null && mouseTarget.activeInHierarchy && hasCollider(mouseTarget) ? mouseTarget : null;
 			GameObject ui = uiTarget != null && uiTarget.activeInHierarchy ? uiTarget : null;
-			if (hover != lastMouse) {
-				mouse(lastMouse, "OnMouseExit");
-				mouse(hover, "OnMouseEnter");
-				lastMouse = hover;
+			List<GameObject> hovers = new List<GameObject>();
+			if (dragging) {
+				Vector3 world = Camera.main != null ? Camera.main.ScreenToWorldPoint(Input.mousePosition) : Input.mousePosition;
+				hovers.Add(colliderAt(world, false));
+				hovers.Add(colliderAt(world, true));
+				hover = hovers.Contains(mouseDownOn) ? mouseDownOn : hovers[0] ?? hovers[1];
+			} else {
+				hovers.Add(hover);
 			}
+			hovers.RemoveAll(go => go == null);
+			foreach (GameObject go in lastMouse.Except(hovers).ToArray()) {
+				mouse(go, "OnMouseExit");
+			}
+			foreach (GameObject go in hovers.Except(lastMouse).ToArray()) {
+				mouse(go, "OnMouseEnter");
+			}
+			lastMouse = hovers;
 			if (ui != lastUi) {
 				pointerCall(lastUi, t => t.pointerExit());
 				pointerCall(ui, t => t.pointerEnter());
 				lastUi = ui;
 			}
-			mouse(hover, "OnMouseOver");
+			foreach (GameObject go in hovers) {
+				mouse(go, "OnMouseOver");
+			}
 			for (int b = 0; b < 3; b++) {
 				if (Input.GetMouseButtonDown(b)) {
 					int button = b;

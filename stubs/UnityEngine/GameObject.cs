@@ -12,6 +12,7 @@ namespace UnityEngine
 		// template: a prefab built for Resources.Load (not in the scene, gets no messages); kept: DontDestroyOnLoad.
 		internal bool template, kept;
 		public string tag = "Untagged";
+		public int layer;
 
 		public GameObject() : this("New Game Object")
 		{

@@ -118,22 +118,22 @@ namespace Game.Tests
 			Assert.Equal(2, profile.getProperty("enemy_kill"));
 		}
 
-		// Needs the stand-in to hover 2D colliders under the pointer while a 3D-collider token is dragged, as
-		// Unity's SendMouseEvents does.
 		[Fact]
 		public void TheMatchingWeatherKillsAHoveredEnemy()
 		{
 			WeatherTests.startLevel2();
-			Engine.Run(5.2f);
-			CEnemy goblin = Assert.Single(enemies("goblin"));
-			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_MOON).gameObject, goblin.transform.position);
-			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_SUN).gameObject, goblin.transform.position);
-			Engine.Run(3);
-			Assert.Equal("death", played(goblin));
+			Engine.Run(14.5f);
+			CEnemy spirit = Assert.Single(enemies("spirit"));
+			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_SUN).gameObject, spirit.transform.position);
+			Assert.False(spirit.weather_set);
+			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_RAIN_CLOUD).gameObject, spirit.transform.position);
+			Assert.True(spirit.weather_set);
+			Engine.Run(5.8f);
+			Assert.True(spirit == null);
 		}
 
 		[Fact]
-		public void OnArrivalMiceGoAwaySpiritsStayOthersTurnBack()
+		public void OnArrivalMiceGoAwayAndSpiritsStay()
 		{
 			WeatherTests.startLevel2();
 			Engine.Run(10.5f);

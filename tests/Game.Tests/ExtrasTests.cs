@@ -73,7 +73,7 @@ namespace Game.Tests
 			open("puzzle_button");
 			Assert.Null(GameObject.Find(Z + "cover_8"));
 			find(Z + "cover_110");
-			string[][] labels = { new[] { "cover_2", "2" }, new[] { "cover_104", "4(A)" }, new[] { "cover_1007", "7(B)" } };
+			string[][] labels = { new[] { "cover_3", "3" }, new[] { "cover_104", "4(A)" }, new[] { "cover_1007", "7(B)" } };
 			foreach (string[] l in labels) {
 				Engine.PointerOver(find(Z + l[0]));
 				Assert.Equal("Finish level " + l[1] + " to find this piece.", text(Z + "Tip/Text"));
