@@ -66,7 +66,7 @@ namespace game
         void Update()
         {
             base.Update();
-			// E_NONE is idle, so no state logic runs until a target or panic sets a state.
+			// E_WAIT is idle, so no state logic runs until a target or panic sets a state.
 			if (state != E_WORKER_STATE.E_WAIT)
 				goToNextState ();
         }
