@@ -106,8 +106,10 @@ namespace Player
 			return w[2];
 		}
 
+		// A user acts on a drawn frame: the pending one (a panel's Start) runs before the value is set.
 		static void set(GameObject go, string value)
 		{
+			Engine.Frame();
 			Slider slider = go.GetComponent<Slider>();
 			Toggle toggle = go.GetComponent<Toggle>();
 			if (slider != null) {
@@ -156,8 +158,10 @@ namespace Player
 			throw new Exception("no object " + path);
 		}
 
+		// The screen as drawn: the pending frame runs first.
 		static void show(GameObject under)
 		{
+			Engine.Frame();
 			Console.WriteLine("scene " + Application.loadedLevelName);
 			foreach (var p in scene()) {
 				GameObject go = p.Value;
@@ -183,9 +187,18 @@ namespace Player
 				if (sel != null && !sel.interactable) {
 					s += " (disabled)";
 				}
-				Sprite sprite = image != null ? image.sprite : sr != null ? sr.sprite : null;
+				Sprite sprite = image != null && image.enabled ? image.sprite : sr != null && sr.enabled ? sr.sprite : null;
 				if (sprite != null) {
 					s += " <" + sprite.name + ">";
+				}
+				// What moves in the world: where it is drawn, and how faded.
+				Renderer world = go.GetComponent<Renderer>();
+				if (world != null && world.enabled) {
+					Vector3 at = go.transform.position;
+					s += string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", at.x, at.y);
+					if (sr != null && sr.color.a < 1) {
+						s += string.Format(CultureInfo.InvariantCulture, " alpha {0:0.##}", sr.color.a);
+					}
 				}
 				Console.WriteLine(s);
 			}

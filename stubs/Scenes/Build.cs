@@ -79,6 +79,7 @@ namespace Scenes
 		{
 			GameObject go = ui(name, parent);
 			Toggle t = go.AddComponent<Toggle>();
+			t.targetGraphic = go.AddComponent<Image>();
 			t.isOn = is_on;
 			if (on_change != null) {
 				t.onValueChanged.AddListener(on_change);

@@ -37,7 +37,7 @@ namespace Scenes
 			GameObject eye = animated(Build.spriteObj("eye", girl.transform, new Vector3(-7, -0.5f)), "open");
 			on(girl, EventTriggerType.PointerClick, () => anim.girlEye(eye));
 
-			Build.obj("bird", root).AddComponent<CBird_3D>();
+			Build.obj("bird", root).AddComponent<CBird_3D>().gameObject.AddComponent<MeshRenderer>();
 
 			// The pictures' idle animations start one at a time.
 			AnimationActivator activator = root.gameObject.AddComponent<AnimationActivator>();

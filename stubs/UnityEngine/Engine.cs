@@ -108,7 +108,6 @@ namespace UnityEngine
 			PlayerPrefs.reset();
 			Time.reset();
 			Input.reset();
-			Screen.reset();
 			Cursor.reset();
 			Random.reset();
 			mouseTarget = uiTarget = lastUi = mouseDownOn = null;
@@ -246,7 +245,8 @@ namespace UnityEngine
 		}
 
 		// Moves the pointer onto the target. UI calls go to the nearest object from the target up that has a pointer
-		// target; mouse messages to the target if it has a collider, else (outside UI) to the nearest collider there.
+		// target, when drawn; mouse messages to the target if it has a collider, else (outside UI) to the nearest
+		// collider there.
 		static void point(GameObject target)
 		{
 			if (target == null) {
@@ -260,7 +260,27 @@ namespace UnityEngine
 					uiTarget = t.go;
 				}
 			}
+			if (uiTarget != null && !drawn(target.transform, uiTarget.transform)) {
+				uiTarget = null;
+			}
 			mouseTarget = hasCollider(target) ? target : uiTarget != null ? null : colliderAt(world, true) ?? colliderAt(world, false);
+		}
+
+		// Unity's raycasters hit a control only through something shown from the pointed object up to it (a Graphic or a
+		// sprite), and under no disabled Canvas.
+		static bool drawn(Transform target, Transform control)
+		{
+			for (Transform t = target; t != null; t = t.parent_) {
+				if (t.go.components.Any(c => c is Canvas canvas && !canvas.enabled)) {
+					return false;
+				}
+			}
+			for (Transform t = target; t != control.parent_; t = t.parent_) {
+				if (t.go.components.Any(c => c is Graphic g ? g.enabled : c is Renderer r && r.enabled)) {
+					return true;
+				}
+			}
+			return false;
 		}
 
 		static bool hasCollider(GameObject go)

@@ -40,6 +40,7 @@ namespace Game.Tests
 			Assert.Null(Cursor.current);
 			Engine.Click(find(Settings + "/hints_toggle"));
 			Assert.False(hint.activeSelf);
+			Engine.Click(find(Settings + "/full_screen_toggle"));
 			Engine.Click(find(Settings + "/ok_button"));
 			Assert.Null(at(Settings));
 
@@ -49,6 +50,9 @@ namespace Game.Tests
 			Assert.True(profile.isSystemCursor);
 			Assert.False(profile.isShowHint);
 			Assert.Null(Cursor.current);
+			Engine.Click(find("Canvas/main_panel/settings_button"));
+			Engine.Frame();
+			Assert.True(find(Settings + "/full_screen_toggle").GetComponent<Toggle>().isOn);
 		}
 
 		[Fact]

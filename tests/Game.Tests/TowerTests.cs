@@ -62,6 +62,14 @@ namespace Game.Tests
 			Assert.Equal("reload", find("cannon").GetComponent<CUniversalObject>().config.getCurrentStage().stage_name);
 			Engine.Run(0.5f);
 			Assert.Equal(E_HERO_STATE.E_HERO_MOVE_FROM, hero.getCurrentState());
+
+
+			// A hidden fire button takes no click.
+			CObjectConfig giant = find("giant").GetComponent<CUniversalObject>().config;
+			int stage = giant.current_stage;
+			click("giant/aim/fire_button");
+			Engine.Run(3);
+			Assert.Equal(stage, giant.current_stage);
 		}
 
 		[Fact]
