@@ -1,5 +1,7 @@
-// Stand-in for the main menu's strategy guide panel (CStrategyGuide) as the editor would have saved it.
+// Stand-in for the strategy guide panel (CStrategyGuide) of the main menu and the levels' in-game menu, as the editor
+// would have saved it.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using game;
 
@@ -7,14 +9,15 @@ namespace Scenes
 {
 	public static class GuidePanel
 	{
-		public static GameObject build(Transform parent)
+		// The main menu closes it as its current panel; a level's in-game menu, by hiding it.
+		public static GameObject build(Transform parent, UnityAction close = null)
 		{
 			GameObject root = Build.ui("guide_panel", parent, false);
 			root.AddComponent<Image>().sprite = Build.sprite();
 			CStrategyGuide guide = root.AddComponent<CStrategyGuide>();
 			guide.LevelsTasksXML = Resources.Load<TextAsset>("LevelsTasksXML");
 			Build.text("title", root.transform, "%Extras_Guide%");
-			Build.button("close_button", root.transform, () => Object.FindObjectOfType<CMainMenuScene>().hideCurrentPanel(), "%Back%");
+			Build.button("close_button", root.transform, close ?? (() => root.SetActive(false)), "%Back%");
 
 			guide.settings_list = Build.ui("settings_list", root.transform);
 			foreach (string setting in new[] { "normal", "extra", "collect" }) {

@@ -20,8 +20,8 @@
 //     (CUIinventory, cell0..3), build_panel (CBuildPanel: build_mill, build_lumbercamp, build_mine, water/build_mill,
 //     water/build_lumbercamp, water/build_mine, BuildButton, close_button), bubble (CBubble), incomes, disappear
 //     (CDisappear), fireworks, level_result_panel (CLevelResult), in_game_menu (buttons/resume_button, restart_button,
-//     map_button, main_menu_button, guide_button; simple_panel/title, yes_button, no_button), dialog_panel. CInGameAwards,
-//     CBubble and CDialog are on "level_ui" itself.
+//     map_button, main_menu_button, guide_button; guide_panel; simple_panel/title, yes_button, no_button),
+//     dialog_panel. CInGameAwards, CBubble and CDialog are on "level_ui" itself.
 //   World objects (waypoints, units, plots, objects with stages): see LevelWorld.cs.
 using System;
 using System.Collections.Generic;
@@ -285,7 +285,8 @@ namespace Scenes
 			question(ctrl, buttons, "restart_button", "%Restart%", "currentLevel", "Restart_Question");
 			question(ctrl, buttons, "map_button", "%Map%", "MapScene", "Map_Question");
 			question(ctrl, buttons, "main_menu_button", "%Main_menu%", "MainMenuScene", "Menu_Question");
-			Build.button("guide_button", buttons, null, "%Guide%");
+			CStrategyGuide guide = GuidePanel.build(menu.transform).GetComponent<CStrategyGuide>();
+			Build.button("guide_button", buttons, guide.showFromCurrentLevel, "%Guide%");
 			GameObject simple = Build.image("simple_panel", menu.transform, false).gameObject;
 			Build.text("title", simple.transform);
 			Build.button("yes_button", simple.transform, null, "%Yes%");

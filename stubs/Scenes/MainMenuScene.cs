@@ -50,7 +50,7 @@ namespace Scenes
 
 			menu.extras_panel = panel("extras_panel", canvas, "%Extras_Title%");
 			menu.puzzle_panel = PuzzlePanel.build(canvas);
-			menu.guide_panel = GuidePanel.build(canvas);
+			menu.guide_panel = GuidePanel.build(canvas, menu.hideCurrentPanel);
 			menu.download_music_panel = panel("download_music_panel", canvas, "%Extras_MusicText%");
 			Build.button("back_button", menu.download_music_panel.transform, menu.hideCurrentPanel, "%Back%");
 			menu.download_image_panel = panel("download_image_panel", canvas, "%Extras_ImagesText%");

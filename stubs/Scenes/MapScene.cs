@@ -23,7 +23,8 @@ namespace Scenes
 			Build.button("skills_button", map.transform, () => panel.SetActive(true), "%Skills%");
 			panel = Build.ui("skill_panel", map.transform);
 			CSkillPanel skills = panel.AddComponent<CSkillPanel>();
-			skills.exp_levels = new int[] { 100, 300, 600, 1000, 1500 };
+			// Level1 won (10) reaches the first, level2 or level3 after it the second; the last is past all three.
+			skills.exp_levels = new int[] { 10, 15, 100 };
 
 			Button hint = Build.button("hint", panel.transform, null, "%map_hint%");
 			hint.onClick.AddListener(() => hint.gameObject.SetActive(false));

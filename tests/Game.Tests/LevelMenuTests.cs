@@ -86,6 +86,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheCollectorsGuideButtonOpensTheGuideOnTheLevel()
+		{
+			WeatherTests.startLevel2();
+			Engine.Key(KeyCode.Escape);
+			Assert.False(shown(menu + "buttons/guide_button"));
+
+			CGameController.Instance.COLLECTOR_MODE = true;
+			load("level2");
+			Engine.Key(KeyCode.Escape);
+			click(menu + "buttons/guide_button");
+			Assert.Equal("Gather 150 wood\nConstruct 2 buildings\n", text(menu + "guide_panel/scroll_strings/tasks_text"));
+			click(menu + "guide_panel/close_button");
+			Assert.False(shown(menu + "guide_panel"));
+			Assert.True(shown(menu + "buttons"));
+		}
+
+		[Fact]
 		public void CheatKeysWorkOnlyWithTheFlag()
 		{
 			startLevel();

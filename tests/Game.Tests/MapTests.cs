@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class MapTests : GameTest
+	public class MapTests : LevelTest
 	{
 		const string P = "Canvas/map/skill_panel/";
 
@@ -14,7 +14,7 @@ namespace Game.Tests
 		void mapOf(params (string key, int value)[] values)
 		{
 			Persistent.build();
-			CProfileManager.Instance.createProfile("Ann");
+			CProfileManager.Instance.createProfile("tester");
 			foreach (var v in values) {
 				CProfileManager.Instance.current_profile.setProperty(v.key, v.value);
 			}
@@ -22,18 +22,23 @@ namespace Game.Tests
 			load("MapScene");
 		}
 
-		static string text(string path) => find(path).GetComponent<Text>().text;
 		static bool backOpen() => find(P + "back_button").GetComponent<Button>().interactable;
 		static int saved(string key)
 		{
-			Assert.Equal(READ_PROFILE_RESULT.READ_SUCCESS, CProfileManager.Instance.loadProfile("Ann", 0));
+			Assert.Equal(READ_PROFILE_RESULT.READ_SUCCESS, CProfileManager.Instance.loadProfile("tester", 0));
 			return CProfileManager.Instance.current_profile.getProperty(key);
 		}
 
 		[Fact]
-		public void passedThresholdOffersTwoSkillsAndTheChoiceIsSavedBeforeBackOpens()
+		public void level1WonOffersTwoSkillsAndTheChoiceIsSavedBeforeBackOpens()
 		{
-			mapOf(("level1_exp", 60), ("level2_exp", 60));
+			startLevel();
+			playToEnd();
+			Engine.Key(KeyCode.Escape);
+			click("level_ui/in_game_menu/buttons/map_button");
+			click("level_ui/in_game_menu/simple_panel/yes_button");
+			waitFor(() => Application.loadedLevelName == "MapScene");
+			Engine.Frame();
 			Assert.False(backOpen());
 			Engine.Run(2.2f);
 			string left = P + "choice_buttons_panel/left_choice_button/";
@@ -51,7 +56,7 @@ namespace Game.Tests
 			Engine.Click(find(left));
 			Assert.Null(GameObject.Find(P + "choice_buttons_panel"));
 			Assert.True(backOpen());
-			Assert.Equal("120 / 300", text(P + "current_exp"));
+			Assert.Equal("10 / 15", text(P + "current_exp"));
 			Assert.Equal(1, saved("skill1_level"));
 			Assert.Equal(10, saved("skill1_percent"));
 			Engine.Click(find(P + "back_button"));
@@ -75,21 +80,21 @@ namespace Game.Tests
 		[Fact]
 		public void experienceSumsTheThreeLevelRangesAndTheBarRisesFromTheLastShownValue()
 		{
-			mapOf(("level1_exp", 10), ("level42_exp", 20), ("level43_exp", 500), ("level100_exp", 500), ("level118_exp", 30),
-				("level119_exp", 500), ("level1015_exp", 35), ("level1016_exp", 500), ("last_save_exp_count", 50));
+			mapOf(("level1_exp", 1), ("level42_exp", 2), ("level43_exp", 500), ("level100_exp", 500), ("level118_exp", 3),
+				("level119_exp", 500), ("level1015_exp", 3), ("level1016_exp", 500), ("last_save_exp_count", 5));
 			int shown = int.Parse(text(P + "current_exp").Split(' ')[0]);
-			Assert.InRange(shown, 50, 60);
+			Assert.InRange(shown, 5, 6);
 			Engine.Run(2.1f);
-			Assert.Equal("95 / 100", text(P + "current_exp"));
-			Assert.Equal(0.95f, find(P + "exp_bar").GetComponent<Image>().fillAmount, 3);
+			Assert.Equal("9 / 10", text(P + "current_exp"));
+			Assert.Equal(0.9f, find(P + "exp_bar").GetComponent<Image>().fillAmount, 3);
 			Assert.True(backOpen());
-			Assert.Equal(95, saved("last_save_exp_count"));
+			Assert.Equal(9, saved("last_save_exp_count"));
 		}
 
 		[Fact]
 		public void thresholdsPassedAtOnceOfferOneChoiceEachAndRefillTheChosenSlot()
 		{
-			mapOf(("level1_exp", 350), ("skill1_level", 1), ("skill1_percent", 10));
+			mapOf(("level1_exp", 20), ("skill1_level", 1), ("skill1_percent", 10));
 			Engine.Run(2.2f);
 			string left = P + "choice_buttons_panel/left_choice_button/";
 			Assert.Equal("Rain and storm last 20% longer.", text(left + "text"));
@@ -103,14 +108,14 @@ namespace Game.Tests
 			Assert.Equal("Harvest", text(left + "title"));
 			Engine.Click(find(P + "choice_buttons_panel/right_choice_button"));
 			Assert.True(backOpen());
-			Assert.Equal("350 / 600", text(P + "current_exp"));
+			Assert.Equal("20 / 100", text(P + "current_exp"));
 			Assert.Equal(2, saved("skill1_level"));
 			Assert.Equal(20, saved("skill1_percent"));
 			Assert.Equal(1, saved("skill2_level"));
 			Assert.Equal(3, saved("left_skill_index"));
 			Assert.Equal(4, saved("right_skill_index"));
 			Assert.Equal(2, saved("last_exp_level_index"));
-			Assert.Equal(350, saved("last_save_exp_count"));
+			Assert.Equal(20, saved("last_save_exp_count"));
 		}
 	}
 }

@@ -278,7 +278,8 @@ namespace Game.Tests
 		{
 			load("MainMenuScene");
 			Sprite logo = get<Image>("Canvas/logo").sprite;
-			Assert.NotSame(Build.sprite(), logo);
+			// Config.xml names logo.png, the only 3x1 logo; the logo scene's are 1x1 and 2x1.
+			Assert.Equal(3, logo.texture.width);
 			Assert.Equal(Vector2.zero, logo.pivot);
 		}
 	}
