@@ -10,7 +10,7 @@ namespace Scenes
 		public static void build()
 		{
 			Persistent.build();
-			LevelUI.build(1, cfg => {
+			LevelUI ui = LevelUI.build(1, cfg => {
 				cfg.start_resorce = new CResource(50, 100, 50, 50, 0);
 				cfg.ground_mine_lock = true;
 				cfg.fairy_upgrade_count = -1;
@@ -19,6 +19,7 @@ namespace Scenes
 				cfg.objectives.Add(LevelUI.objective("obj_trees", "tree", -1, 2));
 				cfg.objectives.Add(LevelUI.objective("obj_mill", "build_place", 5, 1));
 			});
+			Build.ui("hero_skills", ui.root).AddComponent<CInGameHeroSkills>();
 
 			// 0 is the door; the road runs right to 4, with branches up to the plots (5, 6) and the ruins (7).
 			LevelWorld.waypoints(new Vector3[] {

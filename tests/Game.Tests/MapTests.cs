@@ -61,6 +61,10 @@ namespace Game.Tests
 			Assert.Equal(10, saved("skill1_percent"));
 			Engine.Click(find(P + "back_button"));
 			Assert.Null(GameObject.Find("skill_panel"));
+
+			load("level1");
+			Engine.Run(0.2f);
+			Assert.Equal(10, find("level_ui/hero_skills").GetComponent<CInGameHeroSkills>().rain_shtorm_timer_percent);
 		}
 
 		[Fact]
