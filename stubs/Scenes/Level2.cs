@@ -193,10 +193,7 @@ namespace Scenes
 			CStage mud = LevelWorld.stage("swamp", E_PEOPLE_TYPE.E_WORKER, 0, 2);
 			mud.weather = E_WEATHER_STATES.E_SUN;
 			mud.last_stage_visible = true;
-			CNodeState dry = new CNodeState();
-			dry.node = "ground_image";
-			dry.state = "visible";
-			mud.animation.finish_anim.Add(dry);
+			mud.animation.finish_anim.Add(LevelWorld.node("ground_image", "visible"));
 			CUniversalObject s = LevelWorld.obj("swamp", "swamp", new Vector3(-4, -2.2f), mud);
 			Vector3 p = points[1];
 			PolygonCollider2D zone = Build.obj("slow_zone", s.transform, p).AddComponent<PolygonCollider2D>();

@@ -353,10 +353,7 @@ namespace Scenes
 			CStage dry = LevelWorld.stage("field_dry", E_PEOPLE_TYPE.E_WORKER, 1, 2, -1);
 			dry.weather = E_WEATHER_STATES.E_GOLD_RAIN;
 			dry.last_stage_visible = true;
-			CNodeState green = new CNodeState();
-			green.node = "green_image";
-			green.state = "visible";
-			dry.animation.finish_anim.Add(green);
+			dry.animation.finish_anim.Add(LevelWorld.node("green_image", "visible"));
 			CUniversalObject u = LevelWorld.obj("field", "field", new Vector3(1.5f, 3), dry);
 			Build.spriteObj("green_image", u.transform, u.transform.position).enabled = false;
 		}

@@ -177,7 +177,7 @@ namespace Scenes
 			return u;
 		}
 
-		static CNodeState node(string name, string state)
+		public static CNodeState node(string name, string state)
 		{
 			CNodeState n = new CNodeState();
 			n.node = name;
