@@ -88,16 +88,16 @@ public class CAwardLevelsHolder : MonoBehaviour {
             return -1;
         }
 
-        // A single-value entry has only index 0, so "_s" or "_g" on it throws out of range.
+        // A single-value entry has only index 0, so "_s" or "_g" on it gives -1.
         int[] arr = getLevelsByShortName(key);
 
         switch (lastSymbol) {
             case 'b':
                 return arr[0];
             case 's':
-                return arr[1];
+                return arr.Length > 1 ? arr[1] : -1;
             case 'g':
-                return arr[2];
+                return arr.Length > 2 ? arr[2] : -1;
             default:
                 return -1;
         }

@@ -25,9 +25,8 @@ public class CDisappear : MonoBehaviour {
         if(timeToEnd>0)
         {
             timeToEnd -= Time.deltaTime;
-            // The alpha equals the seconds left, so the image stays fully opaque until the last
-            // second, e.g. with showTime 3 it fades only from t=2 to 3.
-            image.color = new Color(1,1,1,timeToEnd);
+            // The alpha is the share of showTime left, so the image fades over the whole showTime.
+            image.color = new Color(1,1,1,timeToEnd/showTime);
         }
 	}
 }

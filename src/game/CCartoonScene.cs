@@ -133,13 +133,12 @@ namespace game
 
             bool isSoft = true;
 
-            if(current_string < isSoftMusic.Count)
+            if(current_string + 1 < isSoftMusic.Count)
             {
-                isSoft = isSoftMusic[current_string];
+                isSoft = isSoftMusic[current_string + 1];
             }
 
-            // Sets the music from the flag of the slide being left, so entry i controls what plays
-            // while going from slide i to slide i+1.
+            // Sets the music from the flag of the slide being shown next.
             CSoundManager.Instance.setCartuneSoftPlay(isSoft);
 
             current_string += 1;

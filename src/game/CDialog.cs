@@ -90,13 +90,13 @@ namespace game
 		/// <summary>
 		/// Looks up "&lt;name&gt;_name". If the lookup returns the key unchanged, it retries with
 		/// the last "_suffix" stripped, for example "elder_sad" becomes "elder_name". A name
-		/// without '_' makes Substring throw.
+		/// without '_' gives the key itself.
 		/// </summary>
 		private string getNameByKey (string _name)
 		{
 			Debug.Log (_name + "_name");
 			string localized = TextReplaceController.instance.getTextByKey (_name + "_name");
-			if (localized != _name + "_name") {
+			if (localized != _name + "_name" || _name.IndexOf ('_') < 0) {
 				return localized;
 			}
 			_name = _name.Substring(0, _name.LastIndexOf('_'));
@@ -165,8 +165,8 @@ namespace game
 
 		/// <summary>
 		/// Texts longer than 150 characters are cut at the last '.', '!', '?' or ';' within the
-		/// first 150. Failing that, at a ',', and then at a space with "..." appended. The
-		/// remainder goes to textPart and notAllText is set.
+		/// first 150. Failing that, at a ',', and then at a space, or at 150, with "..." appended.
+		/// The remainder goes to textPart and notAllText is set.
 		/// </summary>
 		private string TextCuter(string text) {
 			int shift = 150;
@@ -182,6 +182,11 @@ namespace game
 				if (indexOfLastWord < 0) {
 					splintCharacter = "...";
 					indexOfLastWord = text.LastIndexOf (' ', shift);
+					if (indexOfLastWord < 0) {
+						// No space either: a space is put in at shift to cut the text there.
+						text = text.Insert (shift, " ");
+						indexOfLastWord = shift;
+					}
 				} else {
 					splintCharacter = ",";
 				}
@@ -189,8 +194,7 @@ namespace game
 				splintCharacter = text [indexOfLastWord].ToString ();
 			}
 			
-			// The cut character is dropped from the remainder. If no space is found, the index is
-			// -1, so the remainder is the whole text.
+			// The cut character is dropped from the remainder.
 			textPart = text.Remove (0, indexOfLastWord + 1);
 			return text.Substring (0, indexOfLastWord) + splintCharacter;
 		}

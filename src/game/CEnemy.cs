@@ -82,6 +82,7 @@ namespace game {
 		private void goToNextState ()
 		{
 			switch (state) {
+			case E_ENEMY_STATE.E_DEATH:
 			case E_ENEMY_STATE.E_STAY:
 				break;
 			default:
@@ -99,7 +100,7 @@ namespace game {
 							// be short of the target on a dangerous road.
 							moveFromTo (finish_pos_danger, start_pos);
 						} else {
-							moveFromTo (start_pos, finish_pos);
+							moveFromTo (finish_pos_danger, finish_pos);
 						}
 						road_to = !road_to;
 					}

@@ -48,14 +48,14 @@ namespace game
 				{
 					fileContents = sr.ReadToEnd();
 				}
-                foreach (Match match in Regex.Matches(fileContents, re2.ToString()))
+                foreach (Match match in re2.Matches(fileContents))
                 {
                     string fname = subDirName + match.Groups[1].Value;
                     if (File.Exists(fname))
                     {
                         Sprites.Add(LoadNewSprite(fname));
                         Times.Add(int.Parse(match.Groups[2].Value));// as number time in ms
-                        Skippables.Add(match.Groups[3].Value[0] == 't');// to simple
+                        Skippables.Add(char.ToLower(match.Groups[3].Value[0]) == 't');// to simple
                     }
                 }
 			}

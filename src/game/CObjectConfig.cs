@@ -381,7 +381,7 @@ namespace game
           // one, otherwise the prefix is removed and the named stage is used.
           if(_name[0] == '%'){
             int probability = int.Parse(_name.Substring(1,2));
-            if(Random.Range(0,100) > probability){
+            if(Random.Range(0,100) >= probability){
               current_stage++;
               return;
             }

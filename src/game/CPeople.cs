@@ -187,8 +187,8 @@ public class CPeople : MonoBehaviour {
     }
 
     /// <summary>
-    /// Starts a walk from waypoint from to waypoint to; an empty path leaves the current movement
-    /// untouched.
+    /// Starts a walk from waypoint from to waypoint to; an empty path stops the walker where it
+    /// stands.
     /// </summary>
     public void moveFromTo(int from, int to)
     {
@@ -196,6 +196,7 @@ public class CPeople : MonoBehaviour {
         road = CWaypoins.Instance.getPath(from, to);
         if (road.Count == 0)
         {
+            isMoving = false;
             return;
         }
         start_point_number = from;
@@ -274,6 +275,7 @@ public class CPeople : MonoBehaviour {
         road = CWaypoins.Instance.getPath(from, to);
         if (road.Count==0)
         {
+            isMoving = false;
             return;
         }
         start_point_number = from;

@@ -82,15 +82,16 @@ namespace game
 
             last_save_exp_count = current_profile.getProperty("last_save_exp_count");
             last_exp_level_index = current_profile.getProperty("last_exp_level_index");
-            // Every threshold has been passed. The index is clamped to the last threshold so that
-            // array accesses stay in range.
+            // Every threshold has been passed. A stored index past the last threshold means its
+            // choice is made; the index is clamped to the last threshold so that array accesses
+            // stay in range.
             if (exp_levels[exp_levels.Length - 1] <= current_exp_count)
             {
+                new_skills_available = last_exp_level_index < exp_levels.Length;
                 if (last_exp_level_index >= exp_levels.Length)
                 {
                     last_exp_level_index = exp_levels.Length - 1;
                 }
-                new_skills_available = true;
             }
             else
             {
@@ -399,7 +400,8 @@ namespace game
             CProfileManager.Instance.current_profile.setProperty("left_skill_index", left_skill_index);
             CProfileManager.Instance.current_profile.setProperty("right_skill_index", right_skill_index);
 
-            if (last_exp_level_index < (exp_levels.Length - 1))
+            bool has_next_level = last_exp_level_index < (exp_levels.Length - 1);
+            if (has_next_level)
             {
                 last_exp_level_index++;
             }
@@ -417,7 +419,7 @@ namespace game
 
             // Several thresholds passed at once: the next choice is offered straight away, and the
             // bar restarts from the previous threshold.
-            if (exp_levels[last_exp_level_index] <= current_exp_count)
+            if (has_next_level && exp_levels[last_exp_level_index] <= current_exp_count)
             {
                 last_save_exp_count = exp_levels[last_exp_level_index - 1];
                 choice_buttons_panel.SetActive(false);
@@ -426,7 +428,8 @@ namespace game
                 StartCoroutine(showChoiceButtons());
                 return;
             }
-            CProfileManager.Instance.current_profile.setProperty("last_exp_level_index", last_exp_level_index);
+            // After the last threshold's choice the stored index goes past the end.
+            CProfileManager.Instance.current_profile.setProperty("last_exp_level_index", has_next_level ? last_exp_level_index : exp_levels.Length);
             CProfileManager.Instance.current_profile.setProperty("last_save_exp_count", current_exp_count);
             CProfileManager.Instance.current_profile.setProperty("show_skill_panel", 0);
             CProfileManager.Instance.saveProfile();

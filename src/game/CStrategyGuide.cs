@@ -59,14 +59,13 @@ namespace game {
 			for(int i=0;i<lines.Length;++i){
 				string line = lines[i];
 				// Only the short level open/close lines are under 14 characters; a blank or short
-				// line that is neither still reaches the close branch and stores the collected
-				// tasks under curLvl.
+				// line that is neither is passed over.
 				if (line.Length < 14) { // if line is <level*"> or </level>
-					if (line.Substring (0, str_lv_tag.Length) == str_lv_tag) {
+					if (line.StartsWith (str_lv_tag)) {
 						// Drops the tag prefix and the last two characters, so "<level105\">"
 						// yields 105; the number keeps the mode offset used in fillList.
 						curLvl = Int32.Parse (line.Substring(str_lv_tag.Length, line.Length - str_lv_tag.Length - 2));
-					} else {
+					} else if (line.StartsWith ("</level")) {
 						// Closing a level stores its joined task lines and clears the buffer; a
 						// repeated level number makes Dictionary.Add throw.
 						levelsTasksStrings.Add(curLvl, String.Join("\n", curLevelTaskStr.ToArray()) );
@@ -173,6 +172,7 @@ namespace game {
 				from_level += step;
 				current_level = from_level;
 				previous_list_button.interactable = true;
+				previous_level_button.interactable = true;
 				// Next page is disabled once no further block would start within the count.
 				if( ( from_level + step ) > current_level_count ) {
 					next_list_button.interactable = false;

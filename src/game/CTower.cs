@@ -62,8 +62,8 @@ namespace game
         }
 
         /// <summary>
-        /// One bullet object is shared, so a shot fired before the last one lands moves the same
-        /// sprite.
+        /// Each shot flies its own copy of the bullet, so shots fired before the last one lands
+        /// don't move the same sprite.
         /// </summary>
         IEnumerator bulletFly(CEnemy enemy)
         {
@@ -73,18 +73,19 @@ namespace game
             // when the shot was fired.
             Vector3 enemy_pos = enemy.gameObject.transform.position;
             enemy_pos.z = bullet_start_pos.z;
-            bullet.GetComponent<SpriteRenderer>().enabled = true;
+            GameObject shot = Instantiate(bullet);
+            shot.GetComponent<SpriteRenderer>().enabled = true;
             while (elapsed_time < bullet_timer)
             {
                 elapsed_time += Time.deltaTime;
                 // The fraction goes past 1 on the last frame, but Lerp clamps it to the target.
-                bullet.transform.position = Vector3.Lerp(bullet_start_pos, enemy_pos, elapsed_time / bullet_timer);
+                shot.transform.position = Vector3.Lerp(bullet_start_pos, enemy_pos, elapsed_time / bullet_timer);
 
                 yield return new WaitForEndOfFrame();
             }
 
             enemy.deathEnemy();
-            bullet.GetComponent<SpriteRenderer>().enabled = false;
+            Destroy(shot);
             yield break;
         }
     }

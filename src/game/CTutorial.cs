@@ -90,9 +90,8 @@ namespace game
                             {
                                 showHint();
                             }
-
                             // show hint when we have necessary count of resources in inventory
-                            if (hint.start_object_count <= CLevelController.Instance.getInventoryObjectCount(hint.start_object_name))
+                            else if (hint.start_object_count <= CLevelController.Instance.getInventoryObjectCount(hint.start_object_name))
                             {
                                 showHint();
                             }
@@ -119,13 +118,10 @@ namespace game
                         // hide hint when count of current object on the map equal to the expected object
                         if (hint.finish_object_count <= CLevelController.Instance.getObjectCount(hint.finish_object_name, hint.finish_object_stage))
                         {
-                            // Both checks may run in one frame, and each hideHint increments the
-                            // index, so a hint can be skipped when both counts are met.
                             hideHint();
                         }
-
                         // hide hint when we have necessary count of resources in inventory
-                        if (hint.finish_object_count <= CLevelController.Instance.getInventoryObjectCount(hint.finish_object_name))
+                        else if (hint.finish_object_count <= CLevelController.Instance.getInventoryObjectCount(hint.finish_object_name))
                         {
                             hideHint();
                         }

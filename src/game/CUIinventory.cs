@@ -13,17 +13,16 @@ namespace game
         public static CUIinventory Instance { get; private set; }
 
         /// <summary>
-        /// Slots are rebuilt on each enable, and Instance points to the last enabled copy.
+        /// Instance points to the last enabled copy.
         /// </summary>
         void OnEnable()
         {
             Instance = this;
-            inventoryUI_list = new List<CInventoryUIObject>();
         }
 
 
         // inventory ui cells
-        List<CInventoryUIObject> inventoryUI_list;
+        List<CInventoryUIObject> inventoryUI_list = new List<CInventoryUIObject>();
         public GameObject inventory_panel;
         // Use this for initialization
         void Start()

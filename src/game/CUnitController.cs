@@ -41,6 +41,7 @@ namespace game
         private GameObject worker_icons;
         private List<CResource> upgrade_price;
         private int upgrade_stage = 0;
+        private int bought_workers = 0;
         private Button upgrade_button;
 
         public AudioClip add_worker_sound;
@@ -175,7 +176,8 @@ namespace game
             // Moves the first starred worker to the end of the active range, so the one that drops
             // out is a magick worker and the others keep their order.
             int indSwap = findIndexFirstStarWorker();
-            
+            if (indSwap < 0) return;
+
             CWorker swap = workers[indSwap];
             for (int i = indSwap; i < workersCount - 1; ++i)
             {
@@ -219,10 +221,11 @@ namespace game
             }
             workers[workersCount] .starActive= false;
             workersCount += 1;
-            // Stage 0 buys the third worker, so stage + 3 is the count after this purchase. For
-            // example, with max 4, the second purchase at stage 1 gives 1 + 3 >= 4 and the panel
-            // is hidden.
-            if (max_worker_count <= upgrade_stage + 3)
+            bought_workers += 1;
+            // The first purchase buys the third worker, so bought_workers + 2 is the count after
+            // this purchase. For example, with max 4, the second purchase gives 2 + 2 >= 4 and the
+            // panel is hidden.
+            if (max_worker_count <= bought_workers + 2)
             {
                 CommonIncludes.getChildGameObject(gameObject, "ControllerCanvas").GetComponentInChildren<Canvas>().enabled = false;
                 upgrade_button = null;

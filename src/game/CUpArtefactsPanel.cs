@@ -137,23 +137,23 @@ namespace game
                 foreach (CStage stage in universal.config.arr_stage)
                 {
                     // This changes the stage costs in place. Each cost that is not zero drops by
-                    // 5, so a cost of 3 becomes -2.
+                    // 5, but not below zero, so a cost of 3 becomes 0.
                     CResource cost = stage.need.need_res;
                     if (cost.food != 0)
                     {
-                        cost.food -= decrisResourses;
+                        cost.food = Mathf.Max(0, cost.food - decrisResourses);
                     }
                     if (cost.wood != 0)
                     {
-                        cost.wood -= decrisResourses;
+                        cost.wood = Mathf.Max(0, cost.wood - decrisResourses);
                     }
                     if (cost.gold != 0)
                     {
-                        cost.gold -= decrisResourses;
+                        cost.gold = Mathf.Max(0, cost.gold - decrisResourses);
                     }
                     if (cost.repute != 0)
                     {
-                        cost.repute -= decrisResourses;
+                        cost.repute = Mathf.Max(0, cost.repute - decrisResourses);
                     }
                 }
             }

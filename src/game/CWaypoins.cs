@@ -108,8 +108,8 @@ namespace game
             List<int> way = new List<int>();
 
             // The search runs from the destination, so following search_parent from `from` walks
-            // forward to `to`.
-            readWay(to, from, true);
+            // forward to `to`. With no route the path is empty.
+            if (from != to && !readWay(to, from, true)) return way;
             way.Add(points[from].point_number);
 
             if (from == to) return way;
@@ -140,7 +140,7 @@ namespace game
         }
         public int isRoadDanger(int from, int to)
         {
-            // A null path is not handled here. The two endpoints are never checked for danger.
+            // The two endpoints are never checked for danger.
             List<int> way = getPath(from, to);
             for (int i = 1; i < way.Count - 1; ++i)
             {

@@ -178,8 +178,8 @@ namespace game {
                 stop_state = false;
                 fly_current_timer = 0;
                 direction = new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f), default_start_pos.z);
-                // hit_object takes priority over hit_enemy. OnMouseDrag sets at most one of them
-                // and clears the other on a miss.
+                // hit_object takes priority over hit_enemy. OnMouseDrag drops the object on an
+                // enemy match and both on a miss.
                 if (hit_object) {
                     hit_object.startWorking();
                     work_current_timer = 0;
@@ -274,9 +274,8 @@ namespace game {
                     CGameController.Instance.setCursor(CURSOR_TYPE.FINGER_CURSOR);
                 }
 
-                // Scans objects first, then enemies. The first match wins and returns at once,
-                // keeping the previous hit state, and only the final fallthrough resets both
-                // targets.
+                // Scans objects first, then enemies. The first match wins and returns at once; an
+                // enemy match drops the object, and only the final fallthrough resets both targets.
                 foreach (CUniversalObject obj in CLevelController.Instance.objects_list) {
                     if (obj.gameObject.GetComponent<BoxCollider2D>()) {
                         Bounds obj_bounds = obj.gameObject.GetComponent<BoxCollider2D>().bounds;
@@ -315,6 +314,7 @@ namespace game {
                                     }
                                 }
                                 hit_enemy = enemy;
+                                hit_object = null;
                                 return;
                             }
                         }

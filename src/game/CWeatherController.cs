@@ -229,12 +229,13 @@ public class CWeatherController : MonoBehaviour {
         float delta = effectsTime / settings.secondEffectCount;
 
         Vector2 halfScrneSize = new Vector2(9.6f, 5.4f);
-        // Requires at least one affected object. An empty list throws here.
-        AudioClip clip = objectsChangedByWeather[0].config.getCurrentStage().sound;
+        // With no affected object the effect plays without a sound.
+        AudioClip clip = objectsChangedByWeather.Count > 0 ? objectsChangedByWeather[0].config.getCurrentStage().sound : null;
         playAudioClip(clip, false);
+        List<AudioClip> sounds = objectsChangedByWeather.ConvertAll(o => o.config.getCurrentStage().sound);
         foreach (var obj in objectsChangedByWeather) {
             // Each stage's sound is muted during the effect so only the shared clip plays, then
-            // restored to that same clip afterwards.
+            // restored to its own clip afterwards.
             obj.config.getCurrentStage().sound = null;
             obj.startWorking();
         }
@@ -257,7 +258,7 @@ public class CWeatherController : MonoBehaviour {
         }
 
         foreach (var obj in objectsChangedByWeather) {
-            obj.config.getCurrentStage().sound = clip;
+            obj.config.getCurrentStage().sound = sounds[objectsChangedByWeather.IndexOf(obj)];
             obj.finishWorking();
         }
 

@@ -116,6 +116,7 @@ namespace game
                     timing_slider.gameObject.SetActive(false);
 
                 state = E_WORKER_STATE.E_WAIT_AFTER;
+                work_current_timer = 0.0f;
                 // Sits only if the wait would outlast this frame; with the default max of 0 it
                 // never sits and heads home next frame.
                 if (wait_after_current_timer + Time.deltaTime < wait_after_max_timer)

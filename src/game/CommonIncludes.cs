@@ -239,6 +239,7 @@ namespace game
 
             if (!SpriteTexture.LoadImage(FileData))
             {
+                Destroy(SpriteTexture);
                 return null;
             }
 

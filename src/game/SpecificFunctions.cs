@@ -339,6 +339,12 @@ namespace game
 			CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"mill_image"), false);
 			CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"mine_image"), false);
 			CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"lumbercamp_image"), false);
+			if(CommonIncludes.getChildGameObject(this.gameObject,"fairy_image")){
+				CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"fairy_image"), false);
+			}
+			if(CommonIncludes.getChildGameObject(this.gameObject,"atelier_image")){
+				CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"atelier_image"), false);
+			}
 			CommonIncludes.setAllChildVisible(CommonIncludes.getChildGameObject(this.gameObject,"main_image"), true);
 
 			// The stage is reset only after the refund, because the refund lookup depends on the
@@ -537,12 +543,17 @@ namespace game
 		
 		/// <summary>
 		/// Uses the same overlap test, so the objects must not move between start and finish or
-		/// some colliders stay off.
+		/// some colliders stay off. A disabled collider has empty bounds, so each is read while on.
 		/// </summary>
 		public void finishDustIntersects(){
+			this.gameObject.GetComponent<BoxCollider2D>().enabled=true;
 			for(int i=0;i<CLevelController.Instance.objects_list.Count;++i){
-				if(CLevelController.Instance.objects_list[i].gameObject.GetComponent<BoxCollider2D>()){
-					Bounds curObj_bounds= CLevelController.Instance.objects_list[i].gameObject.GetComponent<BoxCollider2D>().bounds;
+				BoxCollider2D curObj_collider= CLevelController.Instance.objects_list[i].gameObject.GetComponent<BoxCollider2D>();
+				if(curObj_collider){
+					bool was_enabled=curObj_collider.enabled;
+					curObj_collider.enabled=true;
+					Bounds curObj_bounds= curObj_collider.bounds;
+					curObj_collider.enabled=was_enabled;
 					if(CLevelController.Instance.objects_list[i].config.name!="fog"){
 						if(this.gameObject.GetComponent<BoxCollider2D>().bounds.Intersects(curObj_bounds)){
 							CLevelController.Instance.objects_list[i].gameObject.GetComponent<BoxCollider2D>().enabled=true;

@@ -145,9 +145,8 @@ namespace game {
         public string getTextByKey(string key)
         {
             string text = getText("%" + key + "%");
-            // If no entry exists, getText returns "%key%", and the bare key is returned. key must
-            // not make the text empty, or text[0] would throw.
-            return text[0] != '%' ? text : key;
+            // If no entry exists, getText returns "%key%", and the bare key is returned.
+            return text != "%" + key + "%" ? text : key;
         }
         public string getTextWithParameter<T>(string key, T parameter)
         {

@@ -220,6 +220,10 @@ namespace UnityEngine
 			}
 			Component single = o as Component;
 			GameObject go = o as GameObject;
+			if (ReferenceEquals(single, null) && ReferenceEquals(go, null)) {
+				o.destroyed = true;
+				return;
+			}
 			List<Component> list = go != null ? subtree(go) : new List<Component> { single };
 			foreach (Component c in list) {
 				if (c.gotEnable) {

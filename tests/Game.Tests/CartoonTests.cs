@@ -35,13 +35,13 @@ namespace Game.Tests
 			Assert.Equal("Storms and droughts took the towns one by one.", text("Canvas/Text"));
 			Assert.False(slide("cartoon", 1));
 			Assert.True(slide("cartoon", 2));
-			Assert.Equal(0.4f, music, 3);
+			Assert.Equal(1f, music, 3);
 
 			Engine.Run(9.5f);
 			Assert.True(slide("cartoon", 2));
 			Engine.Run(0.6f);
 			Assert.True(slide("cartoon", 3));
-			Assert.Equal(1f, music, 3);
+			Assert.Equal(0.4f, music, 3);
 
 			Engine.Click(find("Canvas/skip_button"));
 			Engine.Frame();

@@ -33,9 +33,10 @@ namespace Game.Tests
 			Engine.Run(5.5f);
 			CEnemy goblin = enemy("goblin");
 			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_SUN).gameObject, find("tower").transform.position);
-			waitFor(() => find("tower/bullet").GetComponent<SpriteRenderer>().enabled, 2);
+			waitFor(() => shown("bullet(Clone)"), 2);
+			Assert.True(find("bullet(Clone)").GetComponent<SpriteRenderer>().enabled);
 			waitFor(() => goblin.state == E_ENEMY_STATE.E_DEATH, 2);
-			Assert.False(find("tower/bullet").GetComponent<SpriteRenderer>().enabled);
+			Assert.False(shown("bullet(Clone)"));
 			Engine.Run(5);
 			Assert.True(goblin == null);
 			Assert.NotEqual(E_ENEMY_STATE.E_DEATH, enemy("fairy").state);
