@@ -22,8 +22,7 @@ namespace game {
             }
             if (spriteRenderer && Sprites.Count>0)
             {
-                spriteRenderer.sprite = Sprites[0];
-                curentIndex = 0;
+                spriteRenderer.sprite = Sprites[curentIndex];
             }
         }
 

@@ -10,7 +10,6 @@ namespace Game.Tests
 	{
 		void choose(params int[] artefacts)
 		{
-			open();
 			readDialog();
 			foreach (int i in artefacts) {
 				click("level_ui/artefact_chooser/artef" + i);
@@ -59,11 +58,15 @@ namespace Game.Tests
 			Assert.Equal(3, workersOut());
 		}
 
-		// Gold and food incomes grow by a fifth (rounded down), costs other than stone drop by 5.
+		// Gold and food incomes grow by a fifth (rounded down), costs other than stone drop by 5, not below 0.
 		[Fact]
 		public void ArtefactsLowerCostsAndRaiseIncomes()
 		{
+			open();
+			CResource flowers_cost = find("flowers").GetComponent<CUniversalObject>().config.arr_stage[0].need.need_res;
+			flowers_cost.wood = 3;
 			choose(4, 6, 8);
+			Assert.Equal(0, flowers_cost.wood);
 			Assert.Equal("5", bubble("workshop", "need/count0"));
 			Assert.Equal("12", text("level_ui/bubble/income/count0"));
 			CStage flowers = find("flowers").GetComponent<CUniversalObject>().config.arr_stage[0];

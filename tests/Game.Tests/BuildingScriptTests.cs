@@ -35,6 +35,10 @@ namespace Game.Tests
 			click("workshop/Canvas/upgrade_button");
 			Assert.Equal("60", text("level_ui/top/wood_text"));
 			Assert.Equal("15", bubble("workshop", "income/count0"));
+			// Hidden and shown again, the image keeps its step.
+			find("workshop/upgrade_image").SetActive(false);
+			find("workshop").transform.Find("upgrade_image").gameObject.SetActive(true);
+			Assert.Equal("workshop1", sprite("workshop/upgrade_image"));
 			click("workshop/Canvas/upgrade_button");
 			Assert.Equal("20", bubble("workshop", "income/count0"));
 			Assert.Equal("workshop2", sprite("workshop/upgrade_image"));

@@ -66,6 +66,10 @@ namespace Game.Tests
 
 			CInGameAwards.Instance.saveResults();
 			Assert.Equal(3, profile.getProperty("craft_ready"));
+
+			// With no dry field left the gold rain still plays.
+			Engine.Click(rain.gameObject);
+			Assert.True(shown("weather_controller/base_rain"));
 		}
 
 		[Fact]

@@ -128,8 +128,26 @@ namespace Game.Tests
 			Assert.False(spirit.weather_set);
 			Engine.Drag(WeatherTests.token(E_WEATHER_STATES.E_RAIN_CLOUD).gameObject, spirit.transform.position);
 			Assert.True(spirit.weather_set);
-			Engine.Run(5.8f);
+			Engine.Run(3.2f);
+			Assert.Equal("death", played(spirit));
+			Assert.Equal(E_ENEMY_STATE.E_DEATH, spirit.state);
+			Engine.Run(2.6f);
 			Assert.True(spirit == null);
+		}
+
+		// Dragged over the field on its way, the rain works on the spirit it is released over.
+		[Fact]
+		public void TheTokenWorksOnTheEnemyItIsReleasedOverNotOnAnObjectPassed()
+		{
+			WeatherTests.startLevel2();
+			Engine.Run(14.5f);
+			CEnemy spirit = Assert.Single(enemies("spirit"));
+			CWeather rain = WeatherTests.token(E_WEATHER_STATES.E_RAIN_CLOUD);
+			Transform field = find("field").transform;
+			field.position = Vector3.Lerp(rain.transform.position, spirit.transform.position, 0.8f);
+			Engine.Drag(rain.gameObject, spirit.transform.position);
+			Assert.True(spirit.weather_set);
+			Assert.False(field.GetComponent<CUniversalObject>().is_object_work);
 		}
 
 		[Fact]

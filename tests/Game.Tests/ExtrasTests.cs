@@ -13,9 +13,11 @@ namespace Game.Tests
 		static bool live(string path) => find(path).GetComponent<Button>().interactable;
 		static void click(string path) => Engine.Click(find(path));
 
-		void open(string button)
+		void open(string button, string blank_line = "")
 		{
 			load("MainMenuScene");
+			CStrategyGuide guide = find("Canvas").GetComponentsInChildren<CStrategyGuide>(true)[0];
+			guide.LevelsTasksXML = new TextAsset(blank_line + guide.LevelsTasksXML.text + blank_line);
 			CProfileManager.Instance.current_profile.setProperty("puzzle_part8", 1);
 			click("Canvas/main_panel/extras_button");
 			click("Canvas/extras_panel/" + button);
@@ -25,7 +27,8 @@ namespace Game.Tests
 		[Fact]
 		public void GuideShowsALevelsScreenshotTasksAdviceAndStrategy()
 		{
-			open("guide_button");
+			// The task file starts and ends with a blank line.
+			open("guide_button", "\r\n");
 			Assert.Null(GameObject.Find(L));
 			click(G + "settings_list/extra_button");
 			Assert.Null(GameObject.Find(G + "settings_list"));

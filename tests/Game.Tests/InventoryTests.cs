@@ -10,6 +10,9 @@ namespace Game.Tests
 		public void ItemsFillTheSlotsAndSpendingEmptiesThem()
 		{
 			startLevel();
+			// Hidden and shown again, the bar keeps its slots.
+			find("level_ui/inventory").SetActive(false);
+			find("level_ui").transform.Find("inventory").gameObject.SetActive(true);
 			Assert.False(shown("level_ui/inventory/cell0"));
 			click("crystal_rock");
 			waitFor(() => shown("level_ui/inventory/cell0"));

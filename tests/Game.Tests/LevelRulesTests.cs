@@ -78,6 +78,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithNoRouteThePathIsEmptyAndTheWalkerStops()
+		{
+			GameObject go = new GameObject("graph");
+			Graf g = go.AddComponent<Graf>();
+			g.points = new List<Vector3> { new Vector3(0, 0), new Vector3(1, 0), new Vector3(5, 5) };
+			g.edges = new List<Edge> { new Edge(0, 1) };
+			CWaypoins w = go.AddComponent<CWaypoins>();
+			Assert.Empty(w.getPath(0, 2));
+			Assert.Equal(-1, w.isRoadDanger(0, 2));
+			Assert.Equal(new List<int> { 1, 0 }, w.getPath(1, 0));
+			Assert.Empty(w.getPath(1, 2));
+
+			startLevel();
+			CWaypoins road = CWaypoins.Instance;
+			road.points.Add(new Point(new Vector3(9, 9), road.points.Count));
+			click("tree1");
+			CWorker worker = null;
+			waitFor(() => (worker = CUnitController.Instance.workers.Find(x => x.isMoving)) != null);
+			worker.moveTo(road.points.Count - 1);
+			Assert.False(worker.isMoving);
+			Vector3 at = worker.transform.position;
+			Engine.Run(0.5f);
+			Assert.Equal(at, worker.transform.position);
+		}
+
+		[Fact]
 		public void WorkerStatesAndTheBag()
 		{
 			startLevel();

@@ -96,6 +96,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void theLastThresholdOffersOneChoiceAndNoMore()
+		{
+			mapOf(("level1_exp", 100), ("last_exp_level_index", 2), ("skill1_level", 1), ("skill2_level", 1));
+			Engine.Run(2.2f);
+			Engine.Click(find(P + "choice_buttons_panel/left_choice_button"));
+			Engine.Run(2.2f);
+			Assert.Null(GameObject.Find(P + "choice_buttons_panel"));
+			Assert.True(backOpen());
+			Assert.Equal(3, saved("last_exp_level_index"));
+
+			load("MapScene");
+			Engine.Run(2.2f);
+			Assert.Null(GameObject.Find(P + "choice_buttons_panel"));
+			Assert.True(backOpen());
+			Assert.Equal("100 / 100", text(P + "current_exp"));
+		}
+
+		[Fact]
 		public void thresholdsPassedAtOnceOfferOneChoiceEachAndRefillTheChosenSlot()
 		{
 			mapOf(("level1_exp", 20), ("skill1_level", 1), ("skill1_percent", 10));

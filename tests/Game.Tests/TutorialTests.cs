@@ -1,3 +1,4 @@
+using game;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,34 @@ namespace Game.Tests
 			click("level_ui/in_game_menu/settings_panel/hints_toggle");
 			Assert.False(shown("level_ui/hint"));
 			Assert.False(profile.isShowHint);
+		}
+
+		// A hint whose finish counts are met on the map and in the inventory at once hides only itself.
+		[Fact]
+		public void AHintMetTwiceInOneFrameMovesOnByOne()
+		{
+			play();
+			find("level_ui/tutorial").GetComponent<CTutorial>().hints[0].finish_object_name = "crystals";
+			Engine.Run(1.2f);
+			Assert.False(shown("level_ui/hint"));
+			click("crystal_rock");
+			waitFor(() => shown("level_ui/hint"));
+			Assert.Equal("Make a lamp from the crystals.", text("level_ui/hint/text"));
+		}
+
+		// A hint with nothing to point at, whose start counts are met twice at once, lets the next one wait.
+		[Fact]
+		public void AHintWithNoTargetShownTwiceInOneFrameLeavesTheNextWaiting()
+		{
+			play();
+			TutorialHint work = find("level_ui/tutorial").GetComponent<CTutorial>().hints[0];
+			work.start_object_name = "crystals";
+			work.hint_object = null;
+			Engine.Run(2);
+			Assert.False(shown("level_ui/hint"));
+			click("crystal_rock");
+			waitFor(() => shown("level_ui/hint"));
+			Assert.Equal("Make a lamp from the crystals.", text("level_ui/hint/text"));
 		}
 
 		// The exclamation and the old man (sitting, -1, or standing, 1) follow whether his lamp can be brought.

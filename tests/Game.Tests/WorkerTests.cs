@@ -1,6 +1,8 @@
 using System;
 using game;
+using Scenes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -87,6 +89,26 @@ namespace Game.Tests
 			Assert.Equal("30", text("level_ui/top/gold_text"));
 			Assert.True(third.enabled);
 			Assert.False(find("unit_controller/ControllerCanvas").GetComponent<Canvas>().enabled);
+		}
+
+		// Past the three prices the last one is asked again, up to the level's limit.
+		[Fact]
+		public void WorkersAreBoughtUpToTheLevelsLimit()
+		{
+			Persistent.build();
+			CProfileManager.Instance.createProfile("tester");
+			SceneManager.LoadScene("level1");
+			CLevelConfig.Instance.max_worker_count = 6;
+			Engine.Frame();
+			CLevelController.Instance.addResource(new CResource(500, 500, 500, 0, 0));
+			Canvas canvas = find("unit_controller/ControllerCanvas").GetComponent<Canvas>();
+			for (int i = 0; i < 3; i++) {
+				click("unit_controller/ControllerCanvas/upgrade_button");
+			}
+			Assert.True(canvas.enabled);
+			click("unit_controller/ControllerCanvas/upgrade_button");
+			Assert.False(canvas.enabled);
+			Assert.Equal("310", text("level_ui/top/food_text"));
 		}
 
 		[Fact]
