@@ -32,6 +32,15 @@ namespace Game.Tests
 			Assert.False(profile.isShowHint);
 		}
 
+		// The lamp hint is next, and waits for two crystals.
+		static void lampHintWaitsForTheCrystals()
+		{
+			Assert.False(shown("level_ui/hint"));
+			click("crystal_rock");
+			waitFor(() => shown("level_ui/hint"));
+			Assert.Equal("Make a lamp from the crystals.", text("level_ui/hint/text"));
+		}
+
 		// A hint whose finish counts are met on the map and in the inventory at once hides only itself.
 		[Fact]
 		public void AHintMetTwiceInOneFrameMovesOnByOne()
@@ -39,10 +48,7 @@ namespace Game.Tests
 			play();
 			find("level_ui/tutorial").GetComponent<CTutorial>().hints[0].finish_object_name = "crystals";
 			Engine.Run(1.2f);
-			Assert.False(shown("level_ui/hint"));
-			click("crystal_rock");
-			waitFor(() => shown("level_ui/hint"));
-			Assert.Equal("Make a lamp from the crystals.", text("level_ui/hint/text"));
+			lampHintWaitsForTheCrystals();
 		}
 
 		// A hint with nothing to point at, whose start counts are met twice at once, lets the next one wait.
@@ -54,10 +60,7 @@ namespace Game.Tests
 			work.start_object_name = "crystals";
 			work.hint_object = null;
 			Engine.Run(2);
-			Assert.False(shown("level_ui/hint"));
-			click("crystal_rock");
-			waitFor(() => shown("level_ui/hint"));
-			Assert.Equal("Make a lamp from the crystals.", text("level_ui/hint/text"));
+			lampHintWaitsForTheCrystals();
 		}
 
 		// The exclamation and the old man (sitting, -1, or standing, 1) follow whether his lamp can be brought.
