@@ -229,10 +229,10 @@ public class CWeatherController : MonoBehaviour {
         float delta = effectsTime / settings.secondEffectCount;
 
         Vector2 halfScrneSize = new Vector2(9.6f, 5.4f);
-        // With no affected object the effect plays without a sound.
-        AudioClip clip = objectsChangedByWeather.Count > 0 ? objectsChangedByWeather[0].config.getCurrentStage().sound : null;
-        playAudioClip(clip, false);
         List<AudioClip> sounds = objectsChangedByWeather.ConvertAll(o => o.config.getCurrentStage().sound);
+        // With no affected object the effect plays without a sound.
+        AudioClip clip = sounds.Count > 0 ? sounds[0] : null;
+        playAudioClip(clip, false);
         foreach (var obj in objectsChangedByWeather) {
             // Each stage's sound is muted during the effect so only the shared clip plays, then
             // restored to its own clip afterwards.
