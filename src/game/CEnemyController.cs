@@ -26,13 +26,13 @@ namespace game {
 		private static string[] enemyNames = new string[10];
 		static EnemyBase()
 		{
-			enemyNames[1] = "goblin";
-			enemyNames[0] = "spirit";
-			enemyNames[2] = "golem";
-			enemyNames[3] = "mouse";
-            enemyNames[4] = "mouse";
-            enemyNames[5] = "fairy";
-            enemyNames[6] = "ice_golem";
+			enemyNames[(int)E_ENEMY_TYPES.ENEMY_GOBLIN] = "goblin";
+			enemyNames[(int)E_ENEMY_TYPES.ENEMY_SPIRIT] = "spirit";
+			enemyNames[(int)E_ENEMY_TYPES.ENEMY_GOLEM] = "golem";
+			enemyNames[(int)E_ENEMY_TYPES.ENEMY_MOUSE_STAY] = "mouse";
+            enemyNames[(int)E_ENEMY_TYPES.ENEMY_MOUSE_RUN] = "mouse";
+            enemyNames[(int)E_ENEMY_TYPES.ENEMY_FAIRY] = "fairy";
+            enemyNames[(int)E_ENEMY_TYPES.ENEMY_ICE_GOLEM] = "ice_golem";
 		}
 
 		public UnityEngine.Coroutine curentMoveNextEnemy = null;

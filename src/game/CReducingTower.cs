@@ -65,7 +65,7 @@ public class CReducingTower : CCannon
         Debug.Log($"Acos X: {Mathf.Acos(delta.normalized.x)}");
         // Angle in degrees from the x axis, signed by y so targets below give negative angles,
         // e.g. delta (0,-1) gives -90.
-        float angleToTarget = 180 / Mathf.PI * Mathf.Acos(delta.normalized.x) * Mathf.Sign(delta.y);
+        float angleToTarget = Mathf.Rad2Deg * Mathf.Acos(delta.normalized.x) * Mathf.Sign(delta.y);
         // The turn always starts from 0 degrees and takes one second.
         yield return parametrsRange(0f, angleToTarget, 1, angle => reduser.transform.rotation = Quaternion.Euler(0, 0f, angle));
 

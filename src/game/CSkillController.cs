@@ -180,7 +180,7 @@ namespace game
             CUnitController.Instance.speedUp(true);
             // SkillActiveTime is indexed by fixed slot (0 speed, 1 freeze, 3 worker, 4-7 extra
             // resources), independent of button order.
-            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[0]));
+            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_FAST_SPEED]));
             CUnitController.Instance.speedUp(false);
             playStopSound();
             yield break;
@@ -189,7 +189,7 @@ namespace game
         IEnumerator SKILL_FREEZE()
         {
             StartCoroutine(CLevelTiming.Instance.setFreezePause(true));
-            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[1]));
+            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_FREEZE]));
             StartCoroutine(CLevelTiming.Instance.setFreezePause(false));
             playStopSound();
             yield break;
@@ -206,7 +206,7 @@ namespace game
         IEnumerator SKILL_ADD_WORKER()
         {
             CUnitController.Instance.addMagickWorker();
-            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[3]));
+            yield return new WaitForSeconds(activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_PLUS_WORKER]));
             playStopSound();
             // The stop sound plays before the extra worker is removed, the reverse of the other
             // skills.
@@ -217,22 +217,22 @@ namespace game
         {
             // Each extra-resource skill adds 10 income for its duration and then subtracts the
             // same 10.
-            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_FOOD, activeTimeWithBonus(SkillActiveTime[4]));
+            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_FOOD, activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_MORE_RES_FOOD]));
         }
 
         IEnumerator SKILL_MORE_RES_WOOD()
         {
-            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_WOOD, activeTimeWithBonus(SkillActiveTime[5]));
+            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_WOOD, activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_MORE_RES_WOOD]));
         }
 
         IEnumerator SKILL_MORE_RES_GOLD()
         {
-            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_GOLD, activeTimeWithBonus(SkillActiveTime[6]));
+            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_GOLD, activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_MORE_RES_GOLD]));
         }
 
         IEnumerator SKILL_MORE_RES_STONE()
         {
-            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_STONE, activeTimeWithBonus(SkillActiveTime[7]));
+            yield return SKILL_MORE_RES(10, RESOURCE_TYPE.E_STONE, activeTimeWithBonus(SkillActiveTime[(int)E_SKILL_TYPE.E_SKILL_MORE_RES_STONE]));
         }
 
         IEnumerator SKILL_MORE_RES(int addCount, RESOURCE_TYPE type, float activeTime)
