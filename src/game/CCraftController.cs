@@ -285,9 +285,9 @@ namespace game
 				button.lights.Stop ();
 				// Copy the loop index so each lambda captures its own value; capturing i would
 				// make every button use the final count.
-				int tmp = i;
+				int button_index = i;
 				button.Self.onClick.AddListener (() => {
-					pressCreateObjectButton(tmp);
+					pressCreateObjectButton(button_index);
 				});
 
 				// One-shot buttons also get a listener that hides the button. It is added after
@@ -306,7 +306,7 @@ namespace game
 					button.transform.SetAsFirstSibling ();
 				}
 
-				setEventTrigger (button, tmp, !_conf.isWeather);
+				setEventTrigger (button, button_index, !_conf.isWeather);
 			}
 			// Runs once here so lights and interactable state are correct before the first Update.
 			calculateAllCraftObjects ();
@@ -379,13 +379,12 @@ namespace game
 
 		public void PointerEnter (int index, bool showIncome)
 		{
-			int in_index = index;
-			if (in_index < 0 || in_index >= craft_objects.Count) {
+			if (index < 0 || index >= craft_objects.Count) {
 				return;
 			}
 			// The tooltip is placed at a fixed world offset from the button, at (-1.7, -0.7).
-			Vector3 pos = buttons [in_index].transform.position + offset;
-			CLevelController.Instance.gameObject.GetComponent<CBubble> ().showButtonBubble (craft_objects [in_index], pos, showIncome);
+			Vector3 pos = buttons [index].transform.position + offset;
+			CLevelController.Instance.gameObject.GetComponent<CBubble> ().showButtonBubble (craft_objects [index], pos, showIncome);
 		}
 
 		public void PointerExit ()
@@ -395,11 +394,10 @@ namespace game
 
 		public void pressCreateObjectButton (int index)
 		{
-			int in_index = index;
-			if (in_index < 0 || in_index >= craft_objects.Count) {
+			if (index < 0 || index >= craft_objects.Count) {
 				return;
 			}			
-			CCraftConfig _conf = craft_objects [in_index];
+			CCraftConfig _conf = craft_objects [index];
 			// Checked again at click time because the interactable state is only refreshed in
 			// Update and can be a frame stale.
 			if (!calculateCraftObject (_conf)) {
@@ -416,7 +414,7 @@ namespace game
 			// button for 8 seconds instead.
 			if (_conf.isWeather) {
 				CWeatherController.Instance.StartGoldWeather (_conf.weatherType);
-				StartCoroutine (buttonCooldown(buttons[in_index]));
+				StartCoroutine (buttonCooldown(buttons[index]));
 			} else {
 				CLevelController.Instance.addInventoryObject (_conf.income_object_name, 1, true);
 			}

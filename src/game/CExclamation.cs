@@ -23,11 +23,11 @@ namespace game {
             exclamationRenderer=gameObject.GetComponent<SpriteRenderer>();
             exclamationRenderer.color = new Color(1,1,1,0);
 
-            CUniversalObject config_tmp = gameObject.GetComponentInParent<CUniversalObject>();
+            CUniversalObject universalObject = gameObject.GetComponentInParent<CUniversalObject>();
             // Falls back to searching from the parent, so the icon may sit under a child object
             // that has no CUniversalObject of its own.
-            if (!config_tmp) config_tmp = gameObject.transform.parent.GetComponentInParent<CUniversalObject>();
-            config = config_tmp.config;
+            if (!universalObject) universalObject = gameObject.transform.parent.GetComponentInParent<CUniversalObject>();
+            config = universalObject.config;
             flash = gameObject.GetComponent<ParticleSystem>();
         }
     
@@ -77,14 +77,13 @@ namespace game {
 
         bool enoughResources ()
         {    
-            // A non-empty stageNumbers limits the alert to the listed stages; the stage index is
-            // compared after truncating it to int.
+            // A non-empty stageNumbers limits the alert to the listed stages.
             if (stageNumbers.Length>0)
             {
 
                foreach (float stage in stageNumbers)
                 {
-                    if (stage == (int)config.current_stage)
+                    if (stage == config.current_stage)
                     {
                         if (isNeedResours){
                             return CLevelController.Instance.enoughResources(config.getCurrentStage().need) ;

@@ -338,14 +338,12 @@ public class CPeople : MonoBehaviour {
 
     public void nextDirection(Vector3 p_next_position)
     {
-        string postfix = postfix_text;
         if (road.Count <= next_Point)
         {
             return;
         }
 
-        Vector3 currentposition = currentPosition;
-        Vector2 dir = p_next_position - currentposition;
+        Vector2 dir = p_next_position - currentPosition;
 
         direction = CommonIncludes.angleByVector(dir);
 
@@ -361,7 +359,7 @@ public class CPeople : MonoBehaviour {
 
     public void setStaticState(string _name)
     {
-        setPrefixText(_name);
+        setAnimationName(_name);
         anim.Play(animation_name);
     }
 
@@ -370,7 +368,7 @@ public class CPeople : MonoBehaviour {
         return animation_name;
     }
     
-    private void setPrefixText(string _name)
+    private void setAnimationName(string _name)
     {
         // A trailing underscore is dropped; an empty name would fail on the index.
         if (_name[_name.Length - 1] == '_')

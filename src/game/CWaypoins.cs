@@ -52,7 +52,7 @@ namespace game
             Point cur;
             foreach (Point point in points)
             {
-                point.search_type = -1;
+                point.search_step = -1;
             }    
             fs.Add(points[from]);
             ss.Clear();
@@ -75,14 +75,14 @@ namespace game
                         {
                             continue;
                         }
-                        n = cur.childs[childCounter].search_type;
+                        n = cur.childs[childCounter].search_step;
                         // When the target is reached, its parent is overwritten even if it was
                         // visited before, so the back link always points to the current frontier
                         // node.
                         if ((n == -1) || (wasWay))
                         {
                             cur.childs[childCounter].search_parent = cur;
-                            cur.childs[childCounter].search_type = step + 1;
+                            cur.childs[childCounter].search_step = step + 1;
                             ss.Add(cur.childs[childCounter]);
                         }
                     }
@@ -125,8 +125,7 @@ namespace game
             if (!danger) return way;
             // The first path went through danger, so the search is retried while avoiding danger.
             // If that fails, the dangerous path is still returned.
-            bool read_succesfull = readWay(to, from, false);
-            if (!read_succesfull) return way;            
+            if (!readWay(to, from, false)) return way;            
             way.Clear();
             way.Add(points[from].point_number);            
             par = points[from].search_parent;
@@ -157,22 +156,22 @@ namespace game
             if (points.Count == 0) return -1;
             int index = 0;
             float length;
-            float t1 = points[0].position.y - vec.y;
-            float t2 = points[0].position.x - vec.x;
+            float dy = points[0].position.y - vec.y;
+            float dx = points[0].position.x - vec.x;
             // Only x and y count for distance. The `<=` means the last of equally near points
             // wins.
-            length = Mathf.Sqrt(t1 * t1 + t2 * t2);
-            float maxLength = length;            
+            length = Mathf.Sqrt(dy * dy + dx * dx);
+            float minLength = length;            
             for (int i = 0; i < points.Count; i++)
             {
-                t1 = points[i].position.y - vec.y;
-                t2 = points[i].position.x - vec.x;
-                length = Mathf.Sqrt(t1 * t1 + t2 * t2);
+                dy = points[i].position.y - vec.y;
+                dx = points[i].position.x - vec.x;
+                length = Mathf.Sqrt(dy * dy + dx * dx);
                 
-                if (length <= maxLength)
+                if (length <= minLength)
                 {
                     index = i;
-                    maxLength = length;
+                    minLength = length;
                 }
             }
             return index;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace game
 {
     /// <summary>
-    /// Waypoint graph node. search_type and search_parent are scratch fields rewritten by every
+    /// Waypoint graph node. search_step and search_parent are scratch fields rewritten by every
     /// path search.
     /// </summary>
     public class Point
@@ -12,7 +12,7 @@ namespace game
         public List<Point> childs;
         public int point_number;
         public Vector3 position;
-        public int search_type;
+        public int search_step;
         public Point search_parent;
         private bool danger;
         private bool super_danger;
@@ -23,7 +23,7 @@ namespace game
             point_number = 0;
             danger = false;
             super_danger = false;
-            search_type = 0;
+            search_step = 0;
             search_parent = null;
             childs = new List<Point>();
         }
@@ -34,14 +34,14 @@ namespace game
             point_number = number;
             danger = false;
             super_danger = false;
-            search_type = 0;
+            search_step = 0;
             search_parent = null;
             childs = new List<Point>();
         }
-        public bool isListNode()
+        public bool isLeafNode()
         {
             // A node with zero or one neighbour counts as a leaf.
-            return (childs.Count > 1)?false:true;
+            return childs.Count <= 1;
         }
 
         public bool isDanger()
