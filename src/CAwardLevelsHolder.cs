@@ -89,15 +89,15 @@ public class CAwardLevelsHolder : MonoBehaviour {
         }
 
         // A single-value entry has only index 0, so "_s" or "_g" on it gives -1.
-        int[] arr = getLevelsByShortName(key);
+        int[] levels = getLevelsByShortName(key);
 
         switch (lastSymbol) {
             case 'b':
-                return arr[0];
+                return levels[0];
             case 's':
-                return arr.Length > 1 ? arr[1] : -1;
+                return levels.Length > 1 ? levels[1] : -1;
             case 'g':
-                return arr.Length > 2 ? arr[2] : -1;
+                return levels.Length > 2 ? levels[2] : -1;
             default:
                 return -1;
         }

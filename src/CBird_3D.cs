@@ -62,10 +62,10 @@ public class CBird_3D : MonoBehaviour {
         {
             _transform.position = interpolation.CurentPosition;
             
-            Vector3 speed = interpolation.CurentSpeed;
+            Vector3 velocity = interpolation.CurentSpeed;
             // Y is stretched by √2 so the tilt of the direction reads stronger from the top-down
             // camera.
-            Quaternion rotSpeed = Quaternion.FromToRotation(Vector3.left, new Vector3(speed.x, 0, speed.y*sqrt2));
+            Quaternion rotSpeed = Quaternion.FromToRotation(Vector3.left, new Vector3(velocity.x, 0, velocity.y*sqrt2));
             Quaternion rotAccel = Quaternion.FromToRotation(Vector3.down, interpolation.CurentAcceliration+Vector3.down);
             _transform.localRotation = rotSpeed;
 

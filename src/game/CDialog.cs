@@ -139,13 +139,13 @@ namespace game
 				return;
 			}
 
-			bool show_left = bubble_left.gameObject.activeSelf;
+			bool left_was_shown = bubble_left.gameObject.activeSelf;
 
 			localized_string = TextCuter(localized_string);
 
 			// Alternates speakers: whichever bubble was shown is hidden and the other is shown.
-			bubble_left.gameObject.SetActive (!show_left);
-			bubble_right.gameObject.SetActive (show_left);
+			bubble_left.gameObject.SetActive (!left_was_shown);
+			bubble_right.gameObject.SetActive (left_was_shown);
 
 			text_left.text = localized_string;
 			text_right.text = localized_string; 
@@ -153,7 +153,7 @@ namespace game
 			// Portraits are swapped only while line numbers have a matching names entry;
 			// names[current_string - 1] sets the speaker sprite for that line.
 			if (current_string <= names.Count) {
-				Image current_pers = show_left ? pers_right : pers_left;
+				Image current_pers = left_was_shown ? pers_right : pers_left;
 				current_pers.sprite = Resources.Load<Sprite> (names [current_string - 1]);
 			}
 

@@ -215,7 +215,7 @@ namespace game{
 			}
 			if (CommonIncludes.getChildGameObject(gameObject, "level_number_text") && TextReplaceController.instance && CGameController.Instance)
 			{
-				string temp = string.Empty;
+				string level_text = string.Empty;
                 int current_level = 0;
                 if (CGameController.Instance)
                 {
@@ -228,8 +228,8 @@ namespace game{
 				if (current_level > 100)
 					current_real_level += (current_level > 1000)?"(B)":"(A)";				
 				
-				temp = TextReplaceController.instance.getTextWithParameter<string>("Level", current_real_level);
-				CommonIncludes.getChildGameObject(gameObject, "level_number_text").GetComponent<Text>().text = temp;
+				level_text = TextReplaceController.instance.getTextWithParameter<string>("Level", current_real_level);
+				CommonIncludes.getChildGameObject(gameObject, "level_number_text").GetComponent<Text>().text = level_text;
 			}
 			level_results_panel = CommonIncludes.getChildGameObject(gameObject, "level_result_panel");
 			in_game_menu_panel = CommonIncludes.getChildGameObject(gameObject, "in_game_menu");

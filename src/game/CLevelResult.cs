@@ -54,7 +54,7 @@ namespace game
 
 			if (CGameController.Instance)
 			{
-                string temp = string.Empty;
+                string level_text = string.Empty;
                 int current_level = 0;
                 if (CGameController.Instance)
                 {
@@ -67,8 +67,8 @@ namespace game
                 if (current_level > 100)
                     current_real_level += (current_level < 1000)?" (A)":" (B)";
 
-				temp = TextReplaceController.instance.getTextWithParameter<string>("Level", current_real_level);
-				CommonIncludes.getChildGameObject(gameObject, "title").GetComponent<Text>().text = temp;
+				level_text = TextReplaceController.instance.getTextWithParameter<string>("Level", current_real_level);
+				CommonIncludes.getChildGameObject(gameObject, "title").GetComponent<Text>().text = level_text;
 			}
 			// The timer in seconds becomes m:ss, so 125.7 shows as "2:05".
 			string time_text = string.Format("{0}:{1:00}", ((int)CLevelTiming.Instance.game_main_timer/60), (int)(CLevelTiming.Instance.game_main_timer%60));
@@ -119,13 +119,13 @@ namespace game
 		{
 			if (!_award.GetComponent<Image>().enabled)
 				return;
-			string temp = _award.GetComponent<Image>().sprite.name;
+			string award_key = _award.GetComponent<Image>().sprite.name;
 			// Removes the medal-grade suffix, so "x_gold" looks up text keys "x_name" and
 			// "x_text".
-			if (temp.Contains("_gold") || temp.Contains("_silver") ||temp.Contains("_bronze"))
-				temp = temp.Substring(0, temp.LastIndexOf('_'));
-			Debug.Log("name: "+temp);
-            tip.setText(new string[] { TextReplaceController.instance.getTextByKey(temp + "_name"), TextReplaceController.instance.getTextByKey(temp + "_text"), string.Empty});
+			if (award_key.Contains("_gold") || award_key.Contains("_silver") ||award_key.Contains("_bronze"))
+				award_key = award_key.Substring(0, award_key.LastIndexOf('_'));
+			Debug.Log("name: "+award_key);
+            tip.setText(new string[] { TextReplaceController.instance.getTextByKey(award_key + "_name"), TextReplaceController.instance.getTextByKey(award_key + "_text"), string.Empty});
 			tip.gameObject.transform.position = _award.transform.position;
 			tip.gameObject.SetActive(true);
 		}

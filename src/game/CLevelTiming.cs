@@ -79,8 +79,8 @@ public class CLevelTiming : MonoBehaviour {
         if (gold_image.activeSelf)
         {
             // Fraction of the bar left, e.g. 30 s into a 120 s gold bar gives (120-30)/120 = 0.75.
-            float num = (gold_timer - game_current_timer)/gold_timer;
-            if (num <= 0)
+            float bar_left = (gold_timer - game_current_timer)/gold_timer;
+            if (bar_left <= 0)
             {
                 gold_image.SetActive(false);
                 gold_star_image.GetComponent<Animator>().Play("fall", -1, 0f);
@@ -90,13 +90,13 @@ public class CLevelTiming : MonoBehaviour {
             }
             else
             {
-                gold_image.GetComponent<Image>().fillAmount = num;
+                gold_image.GetComponent<Image>().fillAmount = bar_left;
             }
         }
         else if (silver_image.activeSelf)
         {
-            float num = (silver_timer - game_current_timer)/silver_timer;
-            if (num <= 0)
+            float bar_left = (silver_timer - game_current_timer)/silver_timer;
+            if (bar_left <= 0)
             {
                 silver_image.SetActive(false);
                 silver_star_image.GetComponent<Animator>().Play("fall", -1, 0f);
@@ -105,13 +105,13 @@ public class CLevelTiming : MonoBehaviour {
             }
             else
             {
-                silver_image.GetComponent<Image>().fillAmount = num;
+                silver_image.GetComponent<Image>().fillAmount = bar_left;
             }
         }
         else if (bronze_image.activeSelf)
         {
-            float num = (bronze_timer - game_current_timer)/bronze_timer;
-            if (num <= 0)
+            float bar_left = (bronze_timer - game_current_timer)/bronze_timer;
+            if (bar_left <= 0)
             {
                 bronze_image.SetActive(false);
                 // Running out of bronze leaves the medal at 1, the same as losing silver, so it
@@ -122,7 +122,7 @@ public class CLevelTiming : MonoBehaviour {
             }
             else
             {
-                bronze_image.GetComponent<Image>().fillAmount = num;
+                bronze_image.GetComponent<Image>().fillAmount = bar_left;
             }
         }
 

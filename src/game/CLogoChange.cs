@@ -37,7 +37,7 @@ namespace game
                 
                 // Reads only the first InGameLogo tag; with no match the name is empty and the
                 // existence check below looks at the folder itself.
-                Regex re2 = new Regex("<InGameLogo Name=\"([^\"]*)\" />", RegexOptions.IgnoreCase);
+                Regex inGameLogoRegex = new Regex("<InGameLogo Name=\"([^\"]*)\" />", RegexOptions.IgnoreCase);
 
                 // If the config or image is missing, the sprite stays whatever the Image already
                 // has.
@@ -46,7 +46,7 @@ namespace game
 
                 string fileContents = File.ReadAllText(configName);
 
-                sprName = re2.Match(fileContents).Groups[1].Value;
+                sprName = inGameLogoRegex.Match(fileContents).Groups[1].Value;
 
                 if (!File.Exists(subDirName + sprName))
                 {

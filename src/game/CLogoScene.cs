@@ -39,7 +39,7 @@ namespace game
 			Times = new List<int>();
 			Skippables = new List<bool>();
 
-			Regex re2 = new Regex("<Logo Image=\"([^\"]*)\" Time=\"(\\d*)\" Skippable=\"(true|false)\" />", RegexOptions.IgnoreCase);
+			Regex logoRegex = new Regex("<Logo Image=\"([^\"]*)\" Time=\"(\\d*)\" Skippable=\"(true|false)\" />", RegexOptions.IgnoreCase);
 
 			if(File.Exists(subDirName+configName))
 			{
@@ -48,7 +48,7 @@ namespace game
 				{
 					fileContents = sr.ReadToEnd();
 				}
-                foreach (Match match in re2.Matches(fileContents))
+                foreach (Match match in logoRegex.Matches(fileContents))
                 {
                     string fname = subDirName + match.Groups[1].Value;
                     if (File.Exists(fname))

@@ -51,7 +51,7 @@ namespace game {
 			if(LevelsTasksXML == null){
 				return;
 			}
-			string str_lvl = "\t<obj";
+			string str_obj_tag = "\t<obj";
 			string str_lv_tag = @"<level";
 			string[] lines = LevelsTasksXML.text.Split( '\n' );
 			List<string> curLevelTaskStr = new List<string>();
@@ -71,7 +71,7 @@ namespace game {
 						levelsTasksStrings.Add(curLvl, String.Join("\n", curLevelTaskStr.ToArray()) );
 						curLevelTaskStr.Clear();
 					}
-				}else if(line.Substring(0, str_lvl.Length) == str_lvl ){ //if line is <obj
+				}else if(line.Substring(0, str_obj_tag.Length) == str_obj_tag ){ //if line is <obj
 					// Each obj line needs at least four quotes: the first quoted value is the text
 					// parameter, the second the text key.
 					int quote1 = line.IndexOf('"');
@@ -276,7 +276,7 @@ namespace game {
 		/// </summary>
 		private void fillList( int _level, string _setting ) {
 			string str_key = "M" + _level + "_" + _setting + "_";
-			string text_text_advice = TextReplaceController.instance.getTextByKey( str_key + "advice" );
+			string advice_text = TextReplaceController.instance.getTextByKey( str_key + "advice" );
 			List< string > list_strings = new List<string>();
 			for( int index_string = 1 ; ; index_string++ ) {
 				string text_key = str_key + "strategy" + index_string;
@@ -286,7 +286,7 @@ namespace game {
 				}
 				list_strings.Add( index_string.ToString() + '.' + tmp_text_string );
 			}
-			string text_text_strategy = string.Join( "\n", list_strings.ToArray() );
+			string strategy_text = string.Join( "\n", list_strings.ToArray() );
 			// Frees the previous screenshot before loading the next one from Resources.
 			Resources.UnloadUnusedAssets();
 
@@ -294,16 +294,16 @@ namespace game {
 
 			level_image.enabled = true;
 			scroll_strings.SetActive( true );
-			string __taskStr;
+			string task_text;
 			// Task lookup keys add 100 for extra and 1000 for collect, so extra level 5 is 105 and
 			// collect level 5 is 1005; a missing key leaves the tasks empty.
-			int counter = _level;;
+			int task_key = _level;
 			if(_setting[0] != 'n')
-				counter += (_setting[0] == 'e' ? 100 : 1000);
-			levelsTasksStrings.TryGetValue(counter, out __taskStr);
-			TasksText.text =  (__taskStr + '\n');
-			AdviceText.text =  (text_text_advice + '\n');
-			StrategyText.text = (text_text_strategy + '\n');
+				task_key += (_setting[0] == 'e' ? 100 : 1000);
+			levelsTasksStrings.TryGetValue(task_key, out task_text);
+			TasksText.text =  (task_text + '\n');
+			AdviceText.text =  (advice_text + '\n');
+			StrategyText.text = (strategy_text + '\n');
 		}
 
 		public void showFromCurrentLevel() {

@@ -403,13 +403,13 @@ namespace game
             {
                 // Counts idle workers. That many icons play the default animation and the rest of
                 // the active icons play the dark one.
-                int workersOnWork = 0;
+                int idleWorkers = 0;
                 for (int i = 0; i < workersCount; ++i)
                 {
                     CWorker worker = workers[i];
                     if (worker.getCurrentState() == E_WORKER_STATE.E_WAIT)
                     {
-                        ++workersOnWork;
+                        ++idleWorkers;
                     }
                 }
                 for (int i = 1; i <= inGameMaxWorkers; ++i)
@@ -420,7 +420,7 @@ namespace game
                         if (i <= workersCount)
                         {
                             worker_icon.GetComponent<SpriteRenderer>().enabled = true;
-                            if (i <= workersOnWork)
+                            if (i <= idleWorkers)
                             {
                                 worker_icon.GetComponent<Animator>().Play("icon_default", -1, 0.0f);
                             }

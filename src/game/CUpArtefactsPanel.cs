@@ -32,12 +32,12 @@ namespace game
             base.PanelAwake();
         }
 
-        public void EnableByArtefactController(List<int> flags)
+        public void EnableByArtefactController(List<int> selectedIndices)
         {
             gameObject.SetActive(true);
-            // The flags are 0-based artefact indices. Index i matches the name "artef{i+1}" and
+            // They are 0-based artefact indices. Index i matches the name "artef{i+1}" and
             // the effect artef{i+1}Effect.
-            selectedArtefacts = flags;
+            selectedArtefacts = selectedIndices;
             showActivArtifacts();
             enableArtefacts();
         }

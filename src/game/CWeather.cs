@@ -59,7 +59,7 @@ namespace game {
             // Regrow time shrinks by the hero skill percent. For example, a 5 s default with a 30%
             // skill gives 5 - 0.3*5 = 3.5 s. A skill of 100% or more gives zero or a negative
             // time, so the grow loop is skipped.
-            show_timer = CWeatherController.Instance.default_show_timer - isFastShow() * CWeatherController.Instance.default_show_timer;
+            show_timer = CWeatherController.Instance.default_show_timer - getFastShowFraction() * CWeatherController.Instance.default_show_timer;
             StartCoroutine(show(show_timer, true));
             // The AudioSource is added after show() has started. This works only because the first
             // coroutine step never touches audio.
@@ -74,7 +74,7 @@ namespace game {
         /// Returns a fraction in the range 0..1 when the skill percents stay within 0..100. Weather
         /// types not listed here get no speed-up.
         /// </summary>
-        float isFastShow() {
+        float getFastShowFraction() {
             if (!CInGameHeroSkills.Instance) {
                 return 0;
             }
@@ -256,7 +256,7 @@ namespace game {
             hit_enemy = null;
             hit_object = null;
             stop_state = true;
-            show_timer = CWeatherController.Instance.default_show_timer - isFastShow() * CWeatherController.Instance.default_show_timer;
+            show_timer = CWeatherController.Instance.default_show_timer - getFastShowFraction() * CWeatherController.Instance.default_show_timer;
             // The true argument skips the shrink-out animation, so the token simply regrows from
             // zero scale at its start position.
             StartCoroutine(show(show_timer, true));

@@ -27,7 +27,7 @@ namespace game
         /// Cotangent of 22.5 degrees, about 2.414; used to split the plane into eight 45-degree
         /// sectors without calling atan.
         /// </summary>
-        private static float tan22 = 1.0f / Mathf.Tan(Mathf.PI / 8);
+        private static float cot22 = 1.0f / Mathf.Tan(Mathf.PI / 8);
         /// <summary>
         /// Sector codes indexed [row][column]; multiplied by 45 they give the angle. Row 0 is up, 2
         /// is down; column 0 is left, 2 is right. The centre is NaN because no input reaches it.
@@ -192,10 +192,10 @@ namespace game
             float absDeltaX = Mathf.Abs(delta.x);
             float absDeltaY = Mathf.Abs(delta.y);
 
-            if (absDeltaX > absDeltaY * tan22)
+            if (absDeltaX > absDeltaY * cot22)
                 posY = 1;
             else
-                if (absDeltaX * tan22 < absDeltaY)
+                if (absDeltaX * cot22 < absDeltaY)
                     posX = 1;
 
             return sideMatrix[posY][posX] * 45.0f;

@@ -11,7 +11,7 @@ namespace game
 		/// <summary>
 		/// Input filter allowing only letters and digits; returning '\0' drops the typed character.
 		/// </summary>
-		static InputField.OnValidateInput cg = delegate(string input, int charIndex, char addedChar)
+		static InputField.OnValidateInput lettersAndDigitsOnly = delegate(string input, int charIndex, char addedChar)
 		{ return char.IsLetterOrDigit(addedChar) ? addedChar : '\0'; };
 		
 		public List<Text> textFields;
@@ -58,7 +58,7 @@ namespace game
         {
         	loadPlayersName();
 			fillPlayersName();
-			inputField.onValidateInput += cg;
+			inputField.onValidateInput += lettersAndDigitsOnly;
 
 			transform.localPosition = new Vector3(0,0,0);
 

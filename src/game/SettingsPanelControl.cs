@@ -115,17 +115,17 @@ namespace game
 	        // Guards against re-entry, because setting full_screen_button.isOn below raises this
 	        // handler again.
 	        isChangeVideoMode = false;
-	        CScreenResolutionController script = CScreenResolutionController.Instance;
+	        CScreenResolutionController resolution_controller = CScreenResolutionController.Instance;
             // When windowed mode cannot be used, the warning is shown and the toggle is forced
             // back to full screen, with no change to the video mode.
-            if (script.IsFailWindowed)
+            if (resolution_controller.IsFailWindowed)
             {
                 warningPanel.SetActive(true);                    
                 full_screen_button.isOn = true;                
             }
 	        else
 	        {
-            script.IsFullScreen = full_screen_button.isOn;
+            resolution_controller.IsFullScreen = full_screen_button.isOn;
 	        }
 	        isChangeVideoMode = true;
 	    }
