@@ -44,12 +44,12 @@ public class FillingFont : MonoBehaviour
             } 
 
             // A single character is taken as its code; longer values are matched against the
-            // escaped-entity list, and an unmatched one leaves num at 0 and the entry is skipped.
-            int num = 0;
-            // set num value;
+            // escaped-entity list, and an unmatched one leaves charCode at 0 and the entry is skipped.
+            int charCode = 0;
+            // set charCode value;
             if (m.Groups[1].Value.Length < 2)
             {
-                num = (int)m.Groups[1].Value[0];
+                charCode = m.Groups[1].Value[0];
             }
             else
             {
@@ -57,13 +57,13 @@ public class FillingFont : MonoBehaviour
                 {
                     if (stringTo[k] == m.Groups[1].Value)
                     {
-                        num = (int)chars[k];
+                        charCode = chars[k];
                     }
                 }
             }
 
             //means to continue without creating character info 
-            if (num == 0)
+            if (charCode == 0)
             {
                 continue;
             }
@@ -100,7 +100,7 @@ public class FillingFont : MonoBehaviour
             // height 256, a top of 10 becomes 246.
             recters[1] = (int)pictureSize.y - recters[1];
             recters[3] = (int)pictureSize.y - recters[3];
-            chInfo.index = num;
+            chInfo.index = charCode;
             chInfo.uvBottomLeft = new Vector2(recters[0]/pictureSize.x, recters[3]/pictureSize.y);
             chInfo.uvTopRight = new Vector2(recters[2]/pictureSize.x, recters[1]/pictureSize.y);
             chInfo.minX = 0;

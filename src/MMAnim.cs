@@ -98,7 +98,6 @@ public class MMAnim : MonoBehaviour {
 		// move scale
 		while (elapsed_time < _timer) {
 			elapsed_time += Time.deltaTime;
-			Vector3 cur_scale = tail.transform.localScale;
 			tail.transform.localScale = Vector3.Lerp ( from_scale, to_scale, elapsed_time / _timer ); 
 			
 			yield return new WaitForEndOfFrame();
@@ -106,7 +105,6 @@ public class MMAnim : MonoBehaviour {
 		elapsed_time = 0.0f;
 		while (elapsed_time < _timer) {
 			elapsed_time += Time.deltaTime;
-			Vector3 cur_scale = tail.transform.localScale;
 			tail.transform.localScale = Vector3.Lerp ( to_scale, from_scale, elapsed_time / _timer );
 
 			yield return new WaitForEndOfFrame();
