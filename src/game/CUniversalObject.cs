@@ -319,11 +319,11 @@ namespace game
 
             // Returns the first dangerous waypoint on the route, or -1 when the route is clear.
             // That waypoint is shown to the player.
-            int can_not_go = CWaypoins.Instance.isRoadDanger(CUnitController.Instance.getPlacePos(), place_pos);
+            int danger_point = CWaypoins.Instance.isRoadDanger(CUnitController.Instance.getPlacePos(), place_pos);
 
-            if (can_not_go != -1)
+            if (danger_point != -1)
             {
-                Vector3 point_pos = CWaypoins.Instance.getPoint(can_not_go).position;
+                Vector3 point_pos = CWaypoins.Instance.getPoint(danger_point).position;
                 CLevelController.Instance.GetComponentInChildren<CDisappear>().Show(point_pos);
                 showMarker_X(true);
                 return;
@@ -819,9 +819,7 @@ namespace game
 
             if (CommonIncludes.getChildGameObject(gameObject, "offset_point" + mod))
             {
-                Vector3 dist = new Vector3(0, 0, 0);
-                dist = CommonIncludes.getChildGameObject(gameObject, "offset_point" + mod).transform.localPosition;
-                return transform.position + dist;
+                return transform.position + CommonIncludes.getChildGameObject(gameObject, "offset_point" + mod).transform.localPosition;
             }
             return CWaypoins.Instance.getPoint(place_pos).position;
         }
@@ -913,11 +911,11 @@ namespace game
 
 
             // Upgrade income preview: it adds the percent bonus first, then the flat bonus.
-            CStageIncome stageTest = new CStageIncome(config.upgrade_price.income);
-            stageTest.addResourcePercent(CLevelController.Instance.bonus_income_resource_percent);
-            stageTest = CStageIncome.sum(stageTest, new CStageIncome(CLevelController.Instance.bonus_income_resource));
+            CStageIncome upgrade_income = new CStageIncome(config.upgrade_price.income);
+            upgrade_income.addResourcePercent(CLevelController.Instance.bonus_income_resource_percent);
+            upgrade_income = CStageIncome.sum(upgrade_income, new CStageIncome(CLevelController.Instance.bonus_income_resource));
 
-            stage.income = stageTest.income_res;
+            stage.income = upgrade_income.income_res;
             return stage;
 
 
