@@ -57,10 +57,10 @@ namespace game
         {
             // Firing at one target closes the fire buttons on every aim and gives their colliders
             // back.
-            foreach (var cichAim in LevelAims)
+            foreach (var aim in LevelAims)
             {
-                cichAim.fireButton.enabled = false;
-                cichAim.collider.enabled = true;
+                aim.fireButton.enabled = false;
+                aim.collider.enabled = true;
             }
             cannon.FireTo(baseObject);
             Debug.Log("!!");

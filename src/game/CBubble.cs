@@ -306,21 +306,21 @@ namespace game
             fillBubbleLine(stage.need.need_res, needObjects, needImage, needTexts, need, true);
 
 
-            var income = stage.getIncome();
-            fillBubbleLine(income.income_res, income.income_object, incomeImage, incomeTexts, this.income, false);
+            var stageIncome = stage.getIncome();
+            fillBubbleLine(stageIncome.income_res, stageIncome.income_object, incomeImage, incomeTexts, this.income, false);
 
             // A stage tied to specific weather shows only the weather icon and hides the cost and
             // income filled above. When that weather's simple form is currently gold weather, the
             // gold icon is used instead.
             if (stage.weather != E_WEATHER_STATES.E_ANY_WEATHER && stage.weather != E_WEATHER_STATES.E_NULL_WEATHER)
             {
-                string s = CommonIncludes.weatherAsString(stage.weather);
-                E_WEATHER_STATES gold = CommonIncludes.getSimpleWeather(stage.weather);
-                if (gold != E_WEATHER_STATES.E_NULL_WEATHER && CWeatherController.Instance.isGoldWeather(gold))
+                string weatherSpriteName = CommonIncludes.weatherAsString(stage.weather);
+                E_WEATHER_STATES simpleWeather = CommonIncludes.getSimpleWeather(stage.weather);
+                if (simpleWeather != E_WEATHER_STATES.E_NULL_WEATHER && CWeatherController.Instance.isGoldWeather(simpleWeather))
                 {
-                    s = CommonIncludes.weatherAsString(gold);
+                    weatherSpriteName = CommonIncludes.weatherAsString(simpleWeather);
                 }
-                weather.sprite = Resources.Load<Sprite>(s);
+                weather.sprite = Resources.Load<Sprite>(weatherSpriteName);
                 weather.gameObject.SetActive(true);
                 need.gameObject.SetActive(false);
                 this.income.gameObject.SetActive(false);

@@ -30,24 +30,24 @@ namespace game
 				/// </summary>
 				public float getGoldTime (int level)
 				{
-						int a = level % 100;
+						int index = level % 100;
 						if (level < 100) {
-								if (a >= LevelsGoldTime.Count) {
+								if (index >= LevelsGoldTime.Count) {
 										return 0;
 								}
-								return LevelsGoldTime [a];
+								return LevelsGoldTime [index];
 
 						} else {
 							if (level < 1000) {
-								if (a >= ExtraLevelsGoldTime.Count) {
+								if (index >= ExtraLevelsGoldTime.Count) {
 									return 0;
 								}
-								return ExtraLevelsGoldTime [a];
+								return ExtraLevelsGoldTime [index];
 							} else {
-								if (a >= CollectorGoldTime.Count) {
+								if (index >= CollectorGoldTime.Count) {
 									return 0;
 								}
-								return CollectorGoldTime [a];
+								return CollectorGoldTime [index];
 							}
 						}
 				}

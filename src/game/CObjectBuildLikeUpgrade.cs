@@ -89,15 +89,15 @@ namespace game
 
         public void mouseEnterUpgradeButton()
         {
-            Vector3 mousePosition = CommonIncludes.getChildGameObject(this.gameObject, "Canvas").transform.position;
+            Vector3 bubblePosition = CommonIncludes.getChildGameObject(this.gameObject, "Canvas").transform.position;
             // The popup is shown slightly above and to the right of the building's canvas, since
             // the pointer position is not used.
-            mousePosition = mousePosition + new Vector3(0.05f, 0.2f);
-            Debug.Log(mousePosition);
-            CStageUpgrade tempUp = new CStageUpgrade();
-            tempUp.need = self.config.getCurrentStage().need;
-            tempUp.income = self.config.getCurrentStage().income.income_res;
-            CLevelController.Instance.gameObject.GetComponent<CBubble>().showButtonBubble(tempUp, "Upgrade_building", mousePosition);
+            bubblePosition = bubblePosition + new Vector3(0.05f, 0.2f);
+            Debug.Log(bubblePosition);
+            CStageUpgrade upgradePreview = new CStageUpgrade();
+            upgradePreview.need = self.config.getCurrentStage().need;
+            upgradePreview.income = self.config.getCurrentStage().income.income_res;
+            CLevelController.Instance.gameObject.GetComponent<CBubble>().showButtonBubble(upgradePreview, "Upgrade_building", bubblePosition);
         }
 
         public void mouseExitButton()

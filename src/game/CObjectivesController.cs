@@ -24,44 +24,44 @@ public class CObjectivesController : MonoBehaviour {
 
         //Replacing the text for all Object Names
         if (objectives != null)
-            foreach (CObective go in objectives)  {
+            foreach (CObective objective in objectives)  {
                 // dict_text holds a dictionary key until here and the localized text afterwards,
                 // so this must run only once.
-                go.dict_text = TextReplaceController.instance.getTextByKey(go.dict_text);
+                objective.dict_text = TextReplaceController.instance.getTextByKey(objective.dict_text);
             }
 	}
 	
 	// Update is called once per frame
 	void Update () 
     {
-	    foreach(CObective go in objectives)
+	    foreach(CObective objective in objectives)
         {
             // ready - Это переменная для вывода на экран(и разрешения на выполнение задания), а после выполнения меняется на true
-            if (!go.ready)
+            if (!objective.ready)
             {
                 //Появление объектов
-                if (go.object_name!=string.Empty)
+                if (objective.object_name!=string.Empty)
                 {
-                    int tmp_count = CLevelController.Instance.getObjectCount(go.object_name, go.object_stage);
+                    int have_count = CLevelController.Instance.getObjectCount(objective.object_name, objective.object_stage);
                     // How many are still needed; it goes to zero or below once the target is
                     // reached.
-                    go.current_count = go.object_count - tmp_count;
-                    if (go.object_count <= tmp_count)
-                        go.ready = true;
+                    objective.current_count = objective.object_count - have_count;
+                    if (objective.object_count <= have_count)
+                        objective.ready = true;
                 }
                 //Сбор ресурсов
-                else if (go.inventory_name != string.Empty) 
+                else if (objective.inventory_name != string.Empty) 
                 {
-                    int tmp_count = CLevelController.Instance.getInventoryObjectCount(go.inventory_name);
-                    go.current_count = go.inventory_count - tmp_count;
-                    if (go.inventory_count <= tmp_count)
-                        go.ready = true;
+                    int have_count = CLevelController.Instance.getInventoryObjectCount(objective.inventory_name);
+                    objective.current_count = objective.inventory_count - have_count;
+                    if (objective.inventory_count <= have_count)
+                        objective.ready = true;
                 }
                 else //Объектов нет - задание можно сразу закрыть
                 {
                     // An objective once ready is never checked again, even if the counts later
                     // drop.
-                    go.ready = true;
+                    objective.ready = true;
                 }
             }
         }

@@ -194,11 +194,11 @@ namespace game
                 elapsed_time += Time.deltaTime;
                 // The text and bar count from 'from' to 'to' over 2 seconds, as truncated whole
                 // numbers.
-                int tmp_count = (int)Mathf.Lerp(from, to, (elapsed_time / _timer));
-                current_exp.text = tmp_count + " / " + exp_levels[last_exp_level_index];
+                int shown_count = (int)Mathf.Lerp(from, to, (elapsed_time / _timer));
+                current_exp.text = shown_count + " / " + exp_levels[last_exp_level_index];
                 if (exp_levels[last_exp_level_index] - last_exp_count > 0)
                 {
-                    exp_bar.fillAmount = (float)(tmp_count - last_exp_count) / (float)(exp_levels[last_exp_level_index] - last_exp_count);
+                    exp_bar.fillAmount = (float)(shown_count - last_exp_count) / (float)(exp_levels[last_exp_level_index] - last_exp_count);
                 }
                 yield return new WaitForEndOfFrame();
             }

@@ -37,54 +37,54 @@ namespace game
             }
             else
             {
-                foreach (CWorker go in CUnitController.Instance.workers)
+                foreach (CWorker worker in CUnitController.Instance.workers)
                 {
-                    var go_pos = go.gameObject.transform.position;
+                    var worker_pos = worker.gameObject.transform.position;
                     // Bounds use 3D containment, so the unit's z is moved to the zone's depth to
                     // compare on x and y only.
-                    go_pos.z = zone.bounds.center.z;
+                    worker_pos.z = zone.bounds.center.z;
                     // apply slow effect
-                    if (zone.bounds.Contains(go_pos))
+                    if (zone.bounds.Contains(worker_pos))
                     {
                         // add to slow list
-                        if (!slow_units.Contains(go.gameObject))
+                        if (!slow_units.Contains(worker.gameObject))
                         {
-                            slow_units.Add(go.gameObject);
-                            CUnitController.Instance.slowUnit(go.gameObject, true);
+                            slow_units.Add(worker.gameObject);
+                            CUnitController.Instance.slowUnit(worker.gameObject, true);
                         }
                     }
                     else
                     {
                         // remove from slow list
-                        if (slow_units.Contains(go.gameObject))
+                        if (slow_units.Contains(worker.gameObject))
                         {
-                            slow_units.Remove(go.gameObject);
-                            CUnitController.Instance.slowUnit(go.gameObject, false);
+                            slow_units.Remove(worker.gameObject);
+                            CUnitController.Instance.slowUnit(worker.gameObject, false);
                         }
                     }
                 }
                 // Heroes share the same slow_units list as workers.
-                foreach (CHero go in CUnitController.Instance.heroes)
+                foreach (CHero hero in CUnitController.Instance.heroes)
                 {
-                    var go_pos = go.gameObject.transform.position;
-                    go_pos.z = zone.bounds.center.z;
+                    var hero_pos = hero.gameObject.transform.position;
+                    hero_pos.z = zone.bounds.center.z;
                     // apply slow effect
-                    if (zone.bounds.Contains(go_pos))
+                    if (zone.bounds.Contains(hero_pos))
                     {
                         // add to slow list
-                        if (!slow_units.Contains(go.gameObject))
+                        if (!slow_units.Contains(hero.gameObject))
                         {
-                            slow_units.Add(go.gameObject);
-                            CUnitController.Instance.slowUnit(go.gameObject, true);
+                            slow_units.Add(hero.gameObject);
+                            CUnitController.Instance.slowUnit(hero.gameObject, true);
                         }
                     }
                     else
                     {
                         // remove from slow list
-                        if (slow_units.Contains(go.gameObject))
+                        if (slow_units.Contains(hero.gameObject))
                         {
-                            slow_units.Remove(go.gameObject);
-                            CUnitController.Instance.slowUnit(go.gameObject, false);
+                            slow_units.Remove(hero.gameObject);
+                            CUnitController.Instance.slowUnit(hero.gameObject, false);
                         }
                     }
                 }

@@ -35,14 +35,14 @@ namespace game{
 		{
 			foreach(KeyValuePair<string, List <Image>> group in GroupsAndNames  )
 			{			
-				GameObject _gameObj = CommonIncludes.getChildGameObject(gameObject,group.Key);
-				if(_gameObj != null)
-					group.Value.AddRange(_gameObj.GetComponentsInChildren <Image>());
+				GameObject groupRoot = CommonIncludes.getChildGameObject(gameObject,group.Key);
+				if(groupRoot != null)
+					group.Value.AddRange(groupRoot.GetComponentsInChildren <Image>());
 			}
 			
-			GameObject gameObj =  CommonIncludes.getChildGameObject(gameObject,"Tip");
-			Tip = gameObj.gameObject;
-			TipTexts.AddRange(gameObj.GetComponentsInChildren <Text>());
+			GameObject tipObject =  CommonIncludes.getChildGameObject(gameObject,"Tip");
+			Tip = tipObject.gameObject;
+			TipTexts.AddRange(tipObject.GetComponentsInChildren <Text>());
 			
 			// Hides the tip at startup and lets the subclass reset its hover state.
 			OnMouseExit();

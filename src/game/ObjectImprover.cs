@@ -98,10 +98,10 @@ namespace game
 			curentUpgrade++;
 
 
-			string name = self.config.name+"_upgrade_"+curentUpgrade;
+			string upgradeItemName = self.config.name+"_upgrade_"+curentUpgrade;
 
-			Debug.Log(name);
-			CLevelController.Instance.addInventoryObject(name,1);
+			Debug.Log(upgradeItemName);
+			CLevelController.Instance.addInventoryObject(upgradeItemName,1);
 			reSetButton();
 
 		}

@@ -280,11 +280,11 @@ namespace game
 		}
 
 		public void mouseEnterUpgradeButton(){
-			CStageUpgrade up_text = this.gameObject.GetComponent<CUniversalObject>().getStageUpgradeIncome();
+			CStageUpgrade upgrade_price = this.gameObject.GetComponent<CUniversalObject>().getStageUpgradeIncome();
 			Vector3 level_abs_pos = CommonIncludes.getChildGameObject(this.gameObject,"Canvas").transform.position;			
 			level_abs_pos = level_abs_pos+new Vector3(0.05f,0.2f);
 
-			CLevelController.Instance.gameObject.GetComponent<CBubble>().showButtonBubble(up_text,"Upgrade_building",level_abs_pos);
+			CLevelController.Instance.gameObject.GetComponent<CBubble>().showButtonBubble(upgrade_price,"Upgrade_building",level_abs_pos);
 		}
 		
 		public void mouseEnterBreakButton(){
@@ -367,12 +367,12 @@ namespace game
 			this.gameObject.GetComponent<CUniversalObject>().resetSound();
 
 
-			AudioClip build_sound = Resources.Load("Destroy_building") as AudioClip;
+			AudioClip destroy_sound = Resources.Load("Destroy_building") as AudioClip;
 			if(GetComponent<AudioSource>()){
 				AudioSource up_sound = GetComponent<AudioSource>();
 				
 				up_sound.Stop();
-				up_sound.clip = build_sound;
+				up_sound.clip = destroy_sound;
 				up_sound.loop = false;
 				up_sound.Play();
 			}
