@@ -45,7 +45,6 @@ public class CPeople : MonoBehaviour {
 
     private float direction;
     private string animation_name = "run";
-    private string postfix_text = "-";
 
     private Animator anim;
 
